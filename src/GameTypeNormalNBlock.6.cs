@@ -1,0 +1,116 @@
+using UnityEngine;
+
+public class GameTypeNormalNBlock : MonoBehaviour
+{
+	public static void UpdateMainMission()
+	{
+		// 미션타입 얻기		
+		int nMissionType = MyInfo.Instance.GetStageMgr().m_nMissionLocation1[StageMain.m_nSelStage - 1];
+		if(nMissionType != 0)
+		{
+			GameObject objMain = GameObject.Find("Main-1");
+			GameObject objOb = NGUITools.AddChild(objMain, MyInfo.Instance.GetMissionMgr().m_MissionObjPref[nMissionType-1]);
+			
+			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
+			for (int j = 0; j < tLabels.Length; j++)
+			{
+				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				{
+					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nMissionCnt1[StageMain.m_nSelStage - 1].ToString();
+					break;
+				}
+			}
+		}
+		
+		int nMissionType2 = MyInfo.Instance.GetStageMgr().m_nMissionLocation2[StageMain.m_nSelStage - 1];
+		if(nMissionType2 != 0)
+		{
+			GameObject objMain = GameObject.Find("Main-2");
+			GameObject objOb = NGUITools.AddChild(objMain, MyInfo.Instance.GetMissionMgr().m_MissionObjPref[nMissionType2-1]);
+			
+			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
+			for (int j = 0; j < tLabels.Length; j++)
+			{
+				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				{
+					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nMissionCnt2[StageMain.m_nSelStage - 1].ToString();
+					break;
+				}
+			}
+		}
+	}
+	
+	public static void UpdateBuffMission()
+	{
+		// 미션타입 얻기		
+		int nMissionType = MyInfo.Instance.GetStageMgr().m_nBuffMission[StageMain.m_nSelStage - 1];
+		if(nMissionType != 0)
+		{
+			GameObject objMain = GameObject.Find("Buff-1");
+			GameObject objOb = NGUITools.AddChild(objMain, MyInfo.Instance.GetMissionMgr().m_MissionObjPref[nMissionType-1]);
+			
+			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
+			for (int j = 0; j < tLabels.Length; j++)
+			{
+				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				{
+					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nBuffMissionCnt[StageMain.m_nSelStage - 1].ToString();
+					break;
+				}
+			}
+		}
+	}
+	
+	int GetDirection(Vector3 vecObj, Vector3 vecTarget)
+	{	
+		Vector3 VecTest = (vecObj - vecTarget).normalized;
+		int nDirection = 0;
+		if( VecTest.x > 0 && VecTest.y > 0 )
+		{
+			nDirection = 1;	// 	↗
+		}else if( VecTest.x > 0 && VecTest.y == 0 )
+		{
+			nDirection = 2; 	// →	
+		}else if( VecTest.x > 0 && VecTest.y < 0 )
+		{
+			nDirection = 3; 	// ↘
+		}else if( VecTest.x == 0 && VecTest.y < 0 )
+		{
+			nDirection = 4; //	↓
+		}else if( VecTest.x < 0 && VecTest.y < 0 )
+		{
+			nDirection = 5; //	↙	
+		}else if( VecTest.x < 0 && VecTest.y == 0 )
+		{
+			nDirection = 6; // ←
+		}else if( VecTest.x < 0 && VecTest.y > 0 )
+		{
+			nDirection = 7; // ↖
+		}
+		
+		return nDirection;
+	}
+	
+	void ShowDirectSpr(GameObject obj, bool IsShow, int nDir)
+	{
+		if(null == obj)
+		{
+			return;
+		}
+		
+		UISprite[] tSprs = obj.GetComponentsInChildren<UISprite>();
+		
+		if(tSprs != null)
+		{
+			for (int j = 0; j < tSprs.Length; j++)
+			{
+				string strName = string.Format("direct{0}",nDir);
+				if(tSprs[j].name.CompareTo(strName) == 0)
+				{
+					tSprs[j].enabled = IsShow;
+					break;		
+				}
+			}
+		}	
+	}
+}
