@@ -553,6 +553,28 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         OnPause();
     }
 
+    private void OnPause()
+    {
+        m_IsUpdate = false;
+        Time.timeScale = 0.0f;
+
+        GameObject goPopup = GameObject.Find("Popup");
+        m_PausePopup = NGUITools.AddChild(goPopup, m_PausePopupPref);
+
+        GameObject objResume = GameObject.Find("Btn (Resume)");
+        UIButtonMessage ms = objResume.AddComponent<UIButtonMessage>();
+        ms.target = gameObject;
+        ms.trigger = UIButtonMessage.Trigger.OnClick;
+        ms.functionName = "OnResume";
+    }
+
+    private void OnResume()
+    {
+        NGUITools.Destroy(m_PausePopup);
+        Time.timeScale = 1.0f;
+        m_IsUpdate = true;
+    }
+
     private void SetAttackProgress()
     {
         UISlider barProgress = m_AttackProgressObj.GetComponent<UISlider>();

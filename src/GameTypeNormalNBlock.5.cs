@@ -216,6 +216,22 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		}
 	}
 
+	// 버프 미션 이펙트
+	void SetCharAttackWaitFx(bool IsShow) {
+		int nBuffType = MyInfo.Instance.GetStageMgr().m_nBuffType[StageMain.m_nSelStage - 1];
+		GameObject fx = (1 == nBuffType) ? m_CharHpBuffFx : m_CharAtkBuffFx;
+		if(null != fx) {
+			fx.SetActive(IsShow);
+		}
+	}
+
+	// 공격 별이 찼을 때 지팡이 이펙트
+	void SetStaffAttackWaitFx(bool IsShow) {
+		if(null != m_StaffAttackWaitFx) {
+			m_StaffAttackWaitFx.SetActive(IsShow);
+		}
+	}
+
 	void InitStar() {
 		for(int i=0; i<m_AttackPlus.Length; ++i) {
 			if(null != m_AttackPlus[i]) {
@@ -332,6 +348,52 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 			}
 		}
 		return nColor;
+	}
+
+	// 색 이름의 인덱스
+	int GetCheckColor(string strColor) {
+		for(int i=0; i<m_strColor.Length; ++i) {
+			if(0 == strColor.CompareTo(m_strColor[i])) {
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	// 그 색의 공 개수
+	int IsCheckColorNum(int nColor) {
+		int nCount = 0;
+		for(int j=0; j<m_Ball.Length; ++j) {
+			if(null != m_Ball[j] && 0 <= nColor) {
+				UISprite sprite = m_Ball[j].GetComponentInChildren<UISprite>();
+				string[] strName = sprite.spriteName.Split('-');
+				if(0 == strName[0].CompareTo(m_strColor[nColor])) {
+					nCount++;
+				}
+			}
+		}
+		return nCount;
+	}
+
+	// 조건 색 공이 남아 있는가
+	bool IsCheckNothing() {
+		return 0 < IsCheckColorNum(m_nColor);
+	}
+
+	// 조건 색 바꾸기
+	void SetChangeColor(bool IsTuto, int nColor) {
+		if(IsTuto) {
+			m_nColor = nColor;
+		}
+		else {
+			m_nColor = IsCheckColor();
+		}
+
+		GameObject obj = GameObject.Find("ColorCondition");
+		for(int i=obj.transform.childCount-1; i>=0; --i) {
+			NGUITools.Destroy(obj.transform.GetChild(i).gameObject);
+		}
+		NGUITools.AddChild(obj, m_Color[m_nColor]);
 	}
 	#endregion
 
@@ -607,6 +669,85 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 			}
 		}
 	}
+
+	void DestroyBallFx(int nIdx) {
+		m_BallDestroy[nIdx] = NGUITools.AddChild(m_ButtonPos[nIdx], m_BallDestroyPref);
+		GameObject.Destroy(m_BallDestroy[nIdx], 0.5f);
+	}
+
+	void ComboEff() {
+		GameObject.Destroy(m_ComboEff);
+		m_ComboEff = NGUITools.AddChild(gameObject, m_ComboEffPref);
+		UILabel label = m_ComboEff.GetComponentInChildren<UILabel>();
+		if(null != label) {
+			label.text = m_nComboCount.ToString();
+		}
+	}
+
+	// 콤보 5개마다 한 단계: 공격 이펙트와 별
+	void GoodEff() {
+		int nGood = m_nComboCount / 5;
+		if(nGood > m_GoodObjPref.Length) {
+			nGood = m_GoodObjPref.Length;
+		}
+		if(nGood > m_nComboGoodEff) {
+			m_nComboGoodEff = nGood;
+			m_GoodObj = NGUITools.AddChild(gameObject, m_GoodObjPref[nGood - 1]);
+			GameObject.Destroy(m_GoodObj, 1.0f);
+		}
+		m_nCheckComboGood = m_nComboGoodEff;
+	}
+
+	void SuccessSound() {
+		if(null != m_SuccessBtnSound) {
+			m_SuccessBtnSound.Play();
+		}
+	}
+	#endregion
+
+	#region 공 가져가기
+	void ResetDragObj(int nIdx, int nSpical, bool IsPress) {
+		UISprite sprite = m_Ball[nIdx].GetComponent<UISprite>();
+		string str = sprite.spriteName.Split('-')[0];
+
+		m_nMissionBallCnt++;
+		if(0 == str.CompareTo("Blue")) {
+			m_nMissionBlueCnt++;
+		}
+		else if(0 == str.CompareTo("Green")) {
+			m_nMissionGreenCnt++;
+		}
+		else if(0 == str.CompareTo("Red")) {
+			m_nMissionRedCnt++;
+		}
+		else if(0 == str.CompareTo("Purple")) {
+			m_nMissionPurpleCnt++;
+		}
+		else if(0 == str.CompareTo("Yellow")) {
+			m_nMissionYellowCnt++;
+		}
+
+		m_nComboCount++;
+		m_fComboTime = 0f;
+		m_IsCorrect = true;
+		ComboEff();
+		GoodEff();
+
+		m_nAttackPoint++;
+		if(0 < m_nAttackStar && !m_IsEnergy) {
+			m_IsEnergy = true;
+			SetStaffAttackWaitFx(true);
+		}
+
+		DestroyBallFx(nIdx);
+
+		bool IsTrap = m_IsUpdate && 0 == m_fBlockTime && 0 == nSpical && MyInfo.Instance.IsBallPer(StageMain.m_nSelStage - 1);
+		if(!IsPress && !IsTrap && 0 == nSpical) {
+			NGUITools.Destroy(m_Ball[nIdx]);
+			m_Ball[nIdx] = null;
+		}
+		MakeBall(nIdx, true, nSpical, IsTrap, IsPress && !IsTrap);
+	}
 	#endregion
 
 	#region 두번 누르기
@@ -661,6 +802,56 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 	#endregion
 
 	#region 튜토리얼 때	
+	void ShowTutoGood() {
+		GameObject popup = GameObject.Find("Popup");
+		m_TutoGood = NGUITools.AddChild(popup, m_TutoGoodPref);
+		GameObject.Destroy(m_TutoGood, 1.0f);
+	}
+
+	void ShowTutoBad() {
+		GameObject popup = GameObject.Find("Popup");
+		m_TutoBad = NGUITools.AddChild(popup, m_TutoBadPref);
+		GameObject.Destroy(m_TutoBad, 1.0f);
+	}
+
+	void SetMonHPUpFx() {
+		NGUITools.Destroy(m_MonHPUpFx);
+		GameObject parent = GameObject.Find("Animation (Mon)");
+		m_MonHPUpFx = NGUITools.AddChild(parent, m_MonHPUpFxPref);
+		GameObject.Destroy(m_MonHPUpFx, 1.0f);
+	}
+
+	void RunePress(GameObject _obj) {
+		if(!m_IsUpdate) {
+			return;
+		}
+		string[] strIdx = _obj.name.Split('-');
+		int nIndex = int.Parse(strIdx[1]);
+		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
+		if(null != sprite) {
+			string[] strName = sprite.spriteName.Split('-');
+			int nRandom = GetCheckColor(strName[0]);
+
+			if(m_nColor == nRandom) {
+				ResetDragObj(nIndex, 0, true);
+				SuccessSound();
+			}
+			else {
+				m_fMonHp += Mathf.Round(m_fMonMaxHp * 0.05f);
+				if(m_fMonMaxHp < m_fMonHp) {
+					m_fMonHp = m_fMonMaxHp;
+				}
+				SetMonHPUpFx();
+				m_ButtonFail[nIndex] = NGUITools.AddChild(m_ButtonPos[nIndex], m_ButtonFailPref);
+				GameObject.Destroy(m_ButtonFail[nIndex], 1.0f);
+
+				m_IsCorrect = false;
+				m_nComboCount = 0;
+				GameObject.Destroy(m_ComboEff);
+			}
+		}
+	}
+
 	void RunePressTuto(GameObject _obj) {
 		string[] strIdx = _obj.name.Split('-');
 		int nIndex = int.Parse(strIdx[1]);
@@ -901,6 +1092,60 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 
 				UIButtonMessage buttonMessage = m_Ball[i].GetComponent<UIButtonMessage>();
 				buttonMessage.functionName = "RunePressTuto";
+			}
+		}
+	}
+
+	void RunePressTuto8(GameObject _obj) {
+		string[] strIdx = _obj.name.Split('-');
+		int i = int.Parse(strIdx[1]);
+		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
+		if(null != sprite) {
+			string[] strName = sprite.spriteName.Split('-');
+			int nRandom = GetCheckColor(strName[0]);
+
+			if(m_nColor == nRandom && m_IsNormalTuto7) {
+				ResetDragObj(i, 0, true);
+				SuccessSound();
+				if(null != m_HandObj8) {
+					m_HandObj8.SetActive(false);
+				}
+				if(null != m_HandObj9) {
+					m_HandObj9.SetActive(true);
+				}
+				m_IsNormalTuto8 = true;
+				ShowTutoGood();
+
+				UIButtonMessage buttonMessage = m_Ball[i].GetComponent<UIButtonMessage>();
+				buttonMessage.functionName = "RunePressTuto";
+			}
+		}
+	}
+
+	// 마지막 단계: 튜토리얼 끝, 게임 시작
+	void RunePressTuto9(GameObject _obj) {
+		string[] strIdx = _obj.name.Split('-');
+		int i = int.Parse(strIdx[1]);
+		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
+		if(null != sprite) {
+			string[] strName = sprite.spriteName.Split('-');
+			int nRandom = GetCheckColor(strName[0]);
+
+			if(m_nColor == nRandom && m_IsNormalTuto8) {
+				ResetDragObj(i, 0, true);
+				SuccessSound();
+				if(null != m_HandObj9) {
+					m_HandObj9.SetActive(false);
+				}
+				NGUITools.Destroy(m_TutoNormalDesc3);
+				ShowTutoGood();
+
+				UIButtonMessage buttonMessage = m_Ball[i].GetComponent<UIButtonMessage>();
+				buttonMessage.functionName = "RunePressTuto";
+
+				m_IsUpdate = true;
+				m_IsEnd = false;
+				m_nTurnCount = 1;
 			}
 		}
 	}

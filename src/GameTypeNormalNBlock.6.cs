@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GameTypeNormalNBlock : MonoBehaviour
+public partial class GameTypeNormalNBlock : MonoBehaviour
 {
 	public static void UpdateMainMission()
 	{
@@ -89,6 +89,52 @@ public class GameTypeNormalNBlock : MonoBehaviour
 		}
 		
 		return nDirection;
+	}
+	
+	void OnPress(GameObject obj)
+	{
+		if(m_IsUpdate)
+		{
+			AddDragBall(obj);
+		}
+	}
+	
+	// 드래그 튜토리얼: 첫 드래그에 시작
+	void OnPressTuto(GameObject obj)
+	{
+		if(!m_IsDragTuto1 && !m_IsDragTuto2)
+		{
+			m_IsDragTuto1 = true;
+		}
+		AddDragBall(obj);
+	}
+	
+	// 첫 공과 같은 색, 마지막 공 옆, 방해물 없는 공만 선택
+	void AddDragBall(GameObject obj)
+	{
+		string[] strIdx = obj.name.Split('-');
+		int nIdx = int.Parse(strIdx[1]);
+		if(m_listSel.Contains(nIdx) || 0 != m_nBlockColCnt[nIdx])
+		{
+			return;
+		}
+		
+		if(m_listSel.Count > 0)
+		{
+			GameObject objLast = m_Ball[m_listSel[m_listSel.Count - 1]];
+			UISprite sprFirst = m_Ball[m_listSel[0]].GetComponent<UISprite>();
+			UISprite sprObj = obj.GetComponent<UISprite>();
+			if(sprFirst.spriteName.CompareTo(sprObj.spriteName) != 0)
+			{
+				return;
+			}
+			if(Vector3.Distance(objLast.transform.localPosition, obj.transform.localPosition) >= 120)
+			{
+				return;
+			}
+			ShowDirectSpr(objLast, true, GetDirection(obj.transform.localPosition, objLast.transform.localPosition));
+		}
+		m_listSel.Add(nIdx);
 	}
 	
 	void ShowDirectSpr(GameObject obj, bool IsShow, int nDir)

@@ -1,7 +1,435 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms.GameCenter;
+using System.Collections.Generic;
 public partial class GameTypeNormalNBlock : MonoBehaviour
 {
+    public static bool m_IsUpdate = false;
+    public static bool m_IsEnd = false;
+    public static int m_nTurnCount = 1;
+    public static int m_nSelItem = 0;
+    public static float m_fCharHp;
+    public static float m_fCharMaxHp;
+    public static float m_fMonHp;
+    public static float m_fMonMaxHp;
+
+    // 스테이지별 공, 공격대기 이펙트, 방해물
+    public GameObject[] m_ButtonPref;
+    public GameObject[] m_AttackWaitFx;
+    public GameObject[] m_Color;
+    public GameObject[] m_ButtonPref113;
+    public GameObject[] m_ButtonPref123;
+    public GameObject[] m_ButtonPref133;
+    public GameObject[] m_ButtonPref211;
+    public GameObject[] m_ButtonPref222;
+    public GameObject[] m_ButtonPref233;
+    public GameObject[] m_ButtonPref311;
+    public GameObject[] m_ButtonPref322;
+    public GameObject[] m_ButtonPref333;
+    public GameObject[] m_ButtonPref421;
+    public GameObject[] m_ButtonPref432;
+    public GameObject[] m_ButtonPref443;
+    public GameObject[] m_ButtonPref513;
+    public GameObject[] m_ButtonPref531;
+    public GameObject[] m_ButtonPref542;
+    public GameObject[] m_ButtonPref143;
+    public GameObject[] m_ButtonPref213;
+    public GameObject[] m_ButtonPref231;
+    public GameObject[] m_ButtonPref242;
+    public GameObject[] m_ButtonPref321;
+    public GameObject[] m_ButtonPref332;
+    public GameObject[] m_ButtonPref343;
+    public GameObject[] m_ButtonPref413;
+    public GameObject[] m_ButtonPref431;
+    public GameObject[] m_ButtonPref442;
+    public GameObject[] m_ButtonPref512;
+    public GameObject[] m_ButtonPref523;
+    public GameObject[] m_ButtonPref541;
+    public GameObject[] m_AttackWaitFx113;
+    public GameObject[] m_AttackWaitFx123;
+    public GameObject[] m_AttackWaitFx133;
+    public GameObject[] m_AttackWaitFx211;
+    public GameObject[] m_AttackWaitFx222;
+    public GameObject[] m_AttackWaitFx233;
+    public GameObject[] m_AttackWaitFx311;
+    public GameObject[] m_AttackWaitFx322;
+    public GameObject[] m_AttackWaitFx333;
+    public GameObject[] m_AttackWaitFx421;
+    public GameObject[] m_AttackWaitFx432;
+    public GameObject[] m_AttackWaitFx443;
+    public GameObject[] m_AttackWaitFx513;
+    public GameObject[] m_AttackWaitFx531;
+    public GameObject[] m_AttackWaitFx542;
+    public GameObject[] m_AttackWaitFx143;
+    public GameObject[] m_AttackWaitFx213;
+    public GameObject[] m_AttackWaitFx231;
+    public GameObject[] m_AttackWaitFx242;
+    public GameObject[] m_AttackWaitFx321;
+    public GameObject[] m_AttackWaitFx332;
+    public GameObject[] m_AttackWaitFx343;
+    public GameObject[] m_AttackWaitFx413;
+    public GameObject[] m_AttackWaitFx431;
+    public GameObject[] m_AttackWaitFx442;
+    public GameObject[] m_AttackWaitFx512;
+    public GameObject[] m_AttackWaitFx523;
+    public GameObject[] m_AttackWaitFx541;
+    public GameObject[] m_Color143;
+    public GameObject[] m_Color213;
+    public GameObject[] m_Color231;
+    public GameObject[] m_Color242;
+    public GameObject[] m_Color321;
+    public GameObject[] m_Color332;
+    public GameObject[] m_Color343;
+    public GameObject[] m_Color413;
+    public GameObject[] m_Color431;
+    public GameObject[] m_Color442;
+    public GameObject[] m_Color512;
+    public GameObject[] m_Color523;
+    public GameObject[] m_Color541;
+
+    public float m_fBlockTime;
+    public int m_nBlockMakeCnt;
+    public float m_fAddBlockTime;
+    public int m_nAddBlockMakeCnt;
+    public int m_nBlockType; // 1=버블, 2=벌레, 3=나뭇잎
+    public int m_nAddBlockType;
+    public float m_fBlockTime113;
+    public int m_nBlockCnt113;
+    public float m_fAddBlockTime113;
+    public int m_nAddBlockCnt113;
+    public int m_nBlockType113;
+    public int m_nAddBlockType113;
+    public float m_fBlockTime123;
+    public int m_nBlockCnt123;
+    public float m_fAddBlockTime123;
+    public int m_nAddBlockCnt123;
+    public int m_nBlockType123;
+    public int m_nAddBlockType123;
+    public float m_fBlockTime133;
+    public int m_nBlockCnt133;
+    public float m_fAddBlockTime133;
+    public int m_nAddBlockCnt133;
+    public int m_nBlockType133;
+    public int m_nAddBlockType133;
+    public float m_fBlockTime211;
+    public int m_nBlockCnt211;
+    public float m_fAddBlockTime211;
+    public int m_nAddBlockCnt211;
+    public int m_nBlockType211;
+    public int m_nAddBlockType211;
+    public float m_fBlockTime222;
+    public int m_nBlockCnt222;
+    public float m_fAddBlockTime222;
+    public int m_nAddBlockCnt222;
+    public int m_nBlockType222;
+    public int m_nAddBlockType222;
+    public float m_fBlockTime233;
+    public int m_nBlockCnt233;
+    public float m_fAddBlockTime233;
+    public int m_nAddBlockCnt233;
+    public int m_nBlockType233;
+    public int m_nAddBlockType233;
+    public float m_fBlockTime311;
+    public int m_nBlockCnt311;
+    public float m_fAddBlockTime311;
+    public int m_nAddBlockCnt311;
+    public int m_nBlockType311;
+    public int m_nAddBlockType311;
+    public float m_fBlockTime322;
+    public int m_nBlockCnt322;
+    public float m_fAddBlockTime322;
+    public int m_nAddBlockCnt322;
+    public int m_nBlockType322;
+    public int m_nAddBlockType322;
+    public float m_fBlockTime333;
+    public int m_nBlockCnt333;
+    public float m_fAddBlockTime333;
+    public int m_nAddBlockCnt333;
+    public int m_nBlockType333;
+    public int m_nAddBlockType333;
+    public float m_fBlockTime421;
+    public int m_nBlockCnt421;
+    public float m_fAddBlockTime421;
+    public int m_nAddBlockCnt421;
+    public int m_nBlockType421;
+    public int m_nAddBlockType421;
+    public float m_fBlockTime432;
+    public int m_nBlockCnt432;
+    public float m_fAddBlockTime432;
+    public int m_nAddBlockCnt432;
+    public int m_nBlockType432;
+    public int m_nAddBlockType432;
+    public float m_fBlockTime443;
+    public int m_nBlockCnt443;
+    public float m_fAddBlockTime443;
+    public int m_nAddBlockCnt443;
+    public int m_nBlockType443;
+    public int m_nAddBlockType443;
+    public float m_fBlockTime513;
+    public int m_nBlockCnt513;
+    public float m_fAddBlockTime513;
+    public int m_nAddBlockCnt513;
+    public int m_nBlockType513;
+    public int m_nAddBlockType513;
+    public float m_fBlockTime531;
+    public int m_nBlockCnt531;
+    public float m_fAddBlockTime531;
+    public int m_nAddBlockCnt531;
+    public int m_nBlockType531;
+    public int m_nAddBlockType531;
+    public float m_fBlockTime542;
+    public int m_nBlockCnt542;
+    public float m_fAddBlockTime542;
+    public int m_nAddBlockCnt542;
+    public int m_nBlockType542;
+    public int m_nAddBlockType542;
+
+    public GameObject[] m_ButtonLocation; // 스테이지별 공 배치
+    public int[] m_ButtonPosCnt; // 스테이지별 공 개수
+    public float m_fTurnMaxTime = 10.0f;
+    public float m_fComboCheckTime = 2.0f;
+
+    public GameObject[] m_SpicalBallPref;
+    public GameObject[] m_GoodObjPref;
+    public GameObject[] m_CharAttackAddFxPref;
+    public GameObject[] m_TutoPopupPref;
+    public GameObject[] m_ClearStarPref;
+    public GameObject[] m_NoneItemFx;
+    public GameObject m_ButtonFailPref;
+    public GameObject m_MonHPUpFxPref;
+    public GameObject m_TrapBallPref;
+    public GameObject m_AttackPlusPref;
+    public GameObject m_AttackPlusBallPref;
+    public GameObject m_AttackPlusCirclePref;
+    public GameObject m_MissionClearPref;
+    public GameObject m_ComboEffPref;
+    public GameObject m_BallDestroyPref;
+    public GameObject m_CharAtkBuffFx;
+    public GameObject m_CharHpBuffFx;
+    public GameObject m_StaffAttackWaitFx;
+    public GameObject m_CharAttackFxPref;
+    public GameObject m_MonAttackFxPref;
+    public GameObject m_AttackScorePref;
+    public GameObject m_ResultPopupPref;
+    public GameObject m_ResultPopupPrefIos;
+    public GameObject m_MissionPopupPref;
+    public GameObject m_BuffMissionPopupPref;
+    public GameObject m_SaveLifePref;
+    public GameObject m_SaveLifeIosPref;
+    public GameObject m_BuyCompletePref;
+    public GameObject m_BuyItemPref;
+    public GameObject m_BuyItemIosPref;
+    public GameObject m_LvUpPref;
+    public GameObject m_TutoDragDescPref1;
+    public GameObject m_TutoDragDescPref2;
+    public GameObject m_TutoDragDescPref3;
+    public GameObject m_TutoDragDescPref4;
+    public GameObject m_TutoDragDescPref5;
+    public GameObject m_TutoDragDescPref6;
+    public GameObject m_TutoDragDescPref7;
+    public GameObject m_TutoDragDescPref8;
+    public GameObject m_TutoDragDescPref9;
+    public GameObject m_TutoDragDescPref11;
+    public GameObject m_TutoDragDescPref12;
+    public GameObject m_TutoDragDescPref13;
+    public GameObject m_TutoDragDescPref14;
+    public GameObject m_TutoDragDescPref15;
+    public GameObject m_TutoNormalDescPref;
+    public GameObject m_TutoNormalDesc2Pref;
+    public GameObject m_TutoNormalDesc3Pref;
+    public GameObject m_TutoGoodPref;
+    public GameObject m_TutoBadPref;
+    public GameObject m_TutoItemUsePref;
+    public GameObject m_BubbleBlockPref;
+    public GameObject m_BugBlockPref;
+    public GameObject m_LeafBlockPref;
+    public GameObject m_PausePopupPref;
+    public AudioSource m_SuccessBtnSound;
+
+    public GameObject m_CharHpObj;
+    public GameObject m_MonHpObj;
+    public GameObject m_TimeLabelObj;
+    public GameObject m_TimeProgressObj;
+    public GameObject m_AttackProgressObj;
+    public bool m_IsLvUpFx = false;
+
+    private GameObject[] m_ButtonPos;
+    private GameObject[] m_Ball;
+    private GameObject[] m_BallDestroy;
+    private GameObject[] m_BallAttack;
+    private GameObject[] m_BubbleBlock;
+    private GameObject[] m_BugBlock;
+    private GameObject[] m_LeafBlock;
+    private GameObject[] m_BugBlockStartPos;
+    private GameObject[] m_LeafBlockStartPos;
+    private GameObject[] m_AttackPlus;
+    private GameObject[] m_ButtonFail;
+    private GameObject[] m_ClearStarObj = new GameObject[3];
+    private GameObject[] m_Item;
+    private GameObject m_CharAttackFx;
+    private GameObject m_CharAttackAddFx;
+    private GameObject m_MonAttackFx;
+    private GameObject m_AttackScore;
+    private GameObject m_TutoAPopup;
+    private GameObject m_MissionPopup;
+    private GameObject m_AttackWait;
+    private GameObject m_PausePopup;
+    private GameObject m_GoodObj;
+    private GameObject m_SaveLife;
+    private GameObject m_CompletePopup;
+    private GameObject m_BuyItem;
+    private GameObject m_ItemFx1;
+    private GameObject m_ItemFx2;
+    private GameObject m_ItemFx3;
+    private GameObject m_ItemFx4;
+    private GameObject m_ItemFx5;
+    private GameObject m_ItemFx6;
+    private GameObject m_MonHPUpFx;
+    private GameObject m_ReviewObj;
+    private GameObject m_TutoDragDesc1;
+    private GameObject m_TutoDragDesc2;
+    private GameObject m_TutoDragDesc3;
+    private GameObject m_TutoDragDesc4;
+    private GameObject m_TutoDragDesc5;
+    private GameObject m_TutoDragDesc6;
+    private GameObject m_TutoDragDesc7;
+    private GameObject m_TutoDragDesc8;
+    private GameObject m_TutoDragDesc9;
+    private GameObject m_TutoDragDesc11;
+    private GameObject m_TutoDragDesc12;
+    private GameObject m_TutoDragDesc13;
+    private GameObject m_TutoDragDesc14;
+    private GameObject m_TutoDragDesc15;
+    private GameObject m_TutoNormalDesc;
+    private GameObject m_TutoNormalDesc2;
+    private GameObject m_TutoNormalDesc3;
+    private GameObject m_HandObj1;
+    private GameObject m_HandObj2;
+    private GameObject m_HandObj3;
+    private GameObject m_HandObj4;
+    private GameObject m_HandObj5;
+    private GameObject m_HandObj6;
+    private GameObject m_HandObj7;
+    private GameObject m_HandObj8;
+    private GameObject m_HandObj9;
+    private GameObject m_TutoGood;
+    private GameObject m_TutoBad;
+    private GameObject m_TutoItemUse;
+    private GameObject m_SharePopup;
+    private GameObject m_AttackPlusBall;
+    private GameObject m_AttackPlusCircle;
+    private GameObject m_ComboEff;
+    private GameObject m_BuffMissionClear;
+
+    private int[] m_nBlockColCnt;
+    private int[] m_nRandomBugBlock;
+    private int[] m_nRandomLeafBlock;
+    private string[] m_strColor;
+
+    private List<int> m_listSel = new List<int>();
+    private List<string> m_listSelName = new List<string>();
+    private List<int> m_listCheckSel = new List<int>();
+    private List<int> m_listPressSel = new List<int>();
+    private List<int> m_listBlockPos = new List<int>();
+    private List<GameObject> m_listDestroyBall = new List<GameObject>();
+    private List<GameObject> m_listAttackWait = new List<GameObject>();
+    private List<GameObject> m_listColorBallObj = new List<GameObject>();
+
+    private int m_nTheme = 1;
+    private int m_nColor = 0;
+    private int m_nMaxTurnCount = 0;
+    private int m_nMaxAttackPoint = 0;
+    private int m_nMonAttack = 0;
+    private int m_nAttackPoint = 0;
+    private int m_nAttackScore = 0;
+    private int m_nAttackStar = 0;
+    private int m_nComboCount = 0;
+    private int m_nComboGood = 0;
+    private int m_nComboGoodEff = 0;
+    private int m_nCheckComboGood = 0;
+    private int m_nBlockCount = 0;
+    private int m_nSpical = 0;
+    private int m_nTutoDragCnt = 0;
+    private int m_nMissionBallCnt = 0;
+    private int m_nMissionBlueCnt = 0;
+    private int m_nMissionGreenCnt = 0;
+    private int m_nMissionRedCnt = 0;
+    private int m_nMissionPurpleCnt = 0;
+    private int m_nMissionYellowCnt = 0;
+    private int m_nMissionBlockCnt = 0;
+    private int m_nAddExp = 0;
+    private int m_nViewExp = 0;
+    private int m_nViewLv = 0;
+    private int m_nViewMaxExp = 0;
+
+    private float m_fChangeTime = 0.0f;
+    private float m_fComboTime = 0.0f;
+    private float m_fTurnCheckTime = 0.0f;
+    private float m_fCheckTime = 0.0f;
+    private float m_fBlockCheckTime = 0.0f;
+    private float m_fAddBlockCheckTime = 0.0f;
+
+    private bool m_IsCorrect = false;
+    private bool m_IsEnergy = false;
+    private bool m_IsCharEnergy = false;
+    private bool m_IsCheckMissionA = false;
+    private bool m_IsCheckMissionB = false;
+    private bool m_IsCheckBuffMission = false;
+    private bool m_IsMissionClear = false;
+    private bool m_IsTrapSuccess = false;
+    private bool m_IsTurnFin = false;
+    private bool m_IsWin = false;
+    private bool m_IsLvUp = false;
+    private bool m_IsExpMax = false;
+    private bool m_IsDragTuto1 = false;
+    private bool m_IsDragTuto2 = false;
+    private bool m_IsDragTuto3 = false;
+    private bool m_IsDragTuto4 = false;
+    private bool m_IsDragTuto5 = false;
+    private bool m_IsDragTuto55 = false;
+    private bool m_IsDragTuto6 = false;
+    private bool m_IsDragTuto7 = false;
+    private bool m_IsDragTuto8 = false;
+    private bool m_IsNormalTuto1 = false;
+    private bool m_IsNormalTuto2 = false;
+    private bool m_IsNormalTuto3 = false;
+    private bool m_IsNormalTuto4 = false;
+    private bool m_IsNormalTuto5 = false;
+    private bool m_IsNormalTuto6 = false;
+    private bool m_IsNormalTuto7 = false;
+    private bool m_IsNormalTuto8 = false;
+    private bool m_IsMonAttack = true;
+
+
+    void Start()
+    {
+        m_IsUpdate = false;
+        m_IsEnd = false;
+        m_nTurnCount = 1;
+        m_nTheme = (StageMain.m_nSelStage + 11) / 12; // 12 스테이지마다 테마
+
+        StageStart();
+
+        GameObject goPopup = GameObject.Find("Popup");
+        m_MissionPopup = NGUITools.AddChild(goPopup, m_MissionPopupPref);
+
+        GameObject objStart = GameObject.Find("Btn (Start)");
+        UIButtonMessage ms = objStart.AddComponent<UIButtonMessage>();
+        ms.target = gameObject;
+        ms.trigger = UIButtonMessage.Trigger.OnClick;
+        ms.functionName = "OnStageStart";
+
+        m_Item = new GameObject[6];
+        for (int i = 0; i < m_Item.Length; i++)
+        {
+            m_Item[i] = GameObject.Find(string.Format("Item-{0}", i + 1));
+            UIButtonMessage im = m_Item[i].AddComponent<UIButtonMessage>();
+            im.target = gameObject;
+            im.trigger = UIButtonMessage.Trigger.OnClick;
+            im.functionName = "OnItemUse";
+        }
+        UpdateItemCount();
+    }
+
     private void StageStart()
     {
 
@@ -701,7 +1129,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         {
             for (int i = 0; i < m_ButtonPos.Length; i++)
             {
-                MakeBall(i, false);
+                MakeBall(i, false, 0, false, false);
             }
 
             m_IsUpdate = true;
@@ -778,6 +1206,19 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
             NativeHelper.Instance.TalkingDataItem("Item6", 0.01);
         }
         
+    }
+
+    public static void UpdateItemCount()
+    {
+        for (int i = 1; i <= 6; i++)
+        {
+            GameObject objItem = GameObject.Find(string.Format("Item-{0}", i));
+            if (null != objItem)
+            {
+                UILabel labelCount = objItem.GetComponentInChildren<UILabel>();
+                labelCount.text = MyInfo.Instance.GetItemCount(i).ToString();
+            }
+        }
     }
 
     void FailBuyItem(string response)

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GameTypeDrop : MonoBehaviour {
+    
+	public static bool m_IsUpdate = false;
+}
