@@ -21,6 +21,7 @@ public static class Player
 		// the game reads DateTime.Now.ToString() as month/day/year hour:min:sec
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.SceneBuilder = Scenes.Build;
+		Scenes.AddResources();
 		Engine.Load(Levels[0]);
 	}
 
@@ -100,6 +101,8 @@ public static class Player
 		Console.WriteLine("-- " + Engine.LoadedLevel);
 		foreach (UILabel label in Object.FindObjectsOfTypeIncludingAssets(typeof(UILabel)))
 			if (label.gameObject.activeInHierarchy) Console.WriteLine(label.name + ": " + label.text);
+		foreach (UISlider slider in Object.FindObjectsOfTypeIncludingAssets(typeof(UISlider)))
+			if (slider.gameObject.activeInHierarchy) Console.WriteLine(slider.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (UISprite sprite in Object.FindObjectsOfTypeIncludingAssets(typeof(UISprite)))
 			if (sprite.name.StartsWith("Ball-") && sprite.gameObject.activeInHierarchy) Console.WriteLine(sprite.name + ": " + sprite.spriteName);
 	}

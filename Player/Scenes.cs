@@ -79,6 +79,18 @@ public static class Scenes
 		return table;
 	}
 
+	// the resources that scripts look into: each theme's turn screen holds the attack shots and their path
+	public static void AddResources()
+	{
+		for (int i = 1; i <= 5; i++)
+		{
+			GameObject screen = Prefab("Turn Screen-theme" + i, "Start Position", "Target Position");
+			Obj("Particle (CharShoot)", screen).AddComponent<TweenTransform>();
+			Obj("Particle (MonShoot)", screen).AddComponent<TweenTransform>().duration = 2.5f;   // the monster shoots after the character
+			Engine.AddResource("UpdatesRes/Turn Screen-theme" + i, screen);
+		}
+	}
+
 	// ---------- scenes ----------
 	static void BuildCI()
 	{
@@ -179,10 +191,8 @@ public static class Scenes
 		}
 		for (int i = 1; i <= 5; i++) Obj("AttackPlus-" + i);
 		foreach (string name in new[] { "Check Location (Main)", "Check Location (Buff)", "Turn Screen Location", "Location (Beam)", "Location (Ice)",
-			"Location (Thunder)", "Fx-Attack (Char)", "Fx-Attack (Mob)", "Start Position", "Target Position", "BallLight", "AttackFxEndPos" })
+			"Location (Thunder)", "Fx-Attack (Char)", "Fx-Attack (Mob)", "BallLight", "AttackFxEndPos" })
 			Obj(name);
-		Obj("Particle (CharShoot)").AddComponent<TweenTransform>();
-		Obj("Particle (MonShoot)").AddComponent<TweenTransform>();
 
 		GameObject[] locations = new GameObject[Stages];
 		for (int s = 0; s < Stages; s++)

@@ -33,3 +33,38 @@ static class Play
 		return obj == null ? null : obj.GetComponent<UILabel>().text;
 	}
 }
+
+// the stage as a user sees it
+static class Board
+{
+	public static void Open(int stage)
+	{
+		Play.Start();
+		Play.Do("stage " + stage, "click Btn (Start)");
+	}
+
+	public static string Condition() { return Play.Label("Label (Color)"); }
+
+	public static GameObject Ball(int i) { return GameObject.Find("Ball-" + i); }
+
+	public static string Color(int i) { return Ball(i).GetComponent<UISprite>().spriteName.Split('-')[0]; }
+
+	public static void Paint(int i, string color) { Ball(i).GetComponent<UISprite>().spriteName = color + "-00"; }
+
+	public static int Count(string color)
+	{
+		int n = 0;
+		for (int i = 0; i < Scenes.Balls; i++) if (Ball(i) != null && Color(i) == color) n++;
+		return n;
+	}
+
+	// the first ball of that colour, or of another when other is set
+	public static int Find(string color, bool other = false)
+	{
+		for (int i = 0; i < Scenes.Balls; i++) if ((Color(i) == color) != other) return i;
+		return -1;
+	}
+
+	// the mission count shown in Main-1 or Buff-1
+	public static string Now(string group) { return GameObject.Find(group).GetComponentInChildren<UILabel>().text; }
+}

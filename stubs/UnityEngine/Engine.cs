@@ -35,6 +35,9 @@ namespace UnityEngine
 			finally { MakingAssets = false; }
 		}
 
+		// a prefab that Resources.Load(path) gives
+		public static void AddResource(string path, GameObject prefab) { Resources.s_Loaded[path] = prefab; }
+
 		public static void LoadLevel(string name) { s_PendingLevel = name; }
 
 		public static void Reset()

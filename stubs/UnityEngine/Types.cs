@@ -168,9 +168,9 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		static readonly Dictionary<string, GameObject> s_Loaded = new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, GameObject> s_Loaded = new Dictionary<string, GameObject>();
 
-		// art is not shipped: each path gives a blank placeholder prefab of its name
+		// art is not shipped: a path the host gave no prefab for is a blank placeholder of its name
 		public static Object Load(string path)
 		{
 			GameObject go;
