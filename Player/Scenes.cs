@@ -237,7 +237,7 @@ public static class Scenes
 		// blocks (7) only where bubbles come: stages 3 and 6
 		stage.m_nMissionLocation1 = Table(s => (s == 3 || s == 6) ? 7 : mainMissions[(s - 1) % mainMissions.Length]);
 		stage.m_nMissionCnt1 = Table(s => 3);
-		stage.m_nMissionLocation2 = Table(s => s % 4 == 2 ? 1 : 0);
+		stage.m_nMissionLocation2 = Table(s => s % 8 == 2 ? 1 : 0);
 		stage.m_nMissionCnt2 = Table(s => 4);
 		stage.m_nBuffMission = Table(s => (s == 3 || s == 6) ? 1 : mainMissions[(s + 2) % mainMissions.Length]);
 		stage.m_nBuffMissionCnt = Table(s => 2);
@@ -417,8 +417,11 @@ public static class Scenes
 
 	static GameObject ResultPopup()
 	{
-		GameObject popup = Prefab("Popup (Result)", "Result-Win", "Result-Lose", "Result-Lose (Mission)", "Mission Location", "MonsterCard",
+		GameObject popup = Prefab("Popup (Result)", "Mission Location", "MonsterCard",
 			"Location-1", "Location-2", "Location-3", "Button (Menu)", "Button (Share)", "Card", "Center");
+		Label("Label (Result)", Obj("Result-Win", popup), "Win");
+		Label("Label (Result)", Obj("Result-Lose", popup), "Lose");
+		Label("Label (Result)", Obj("Result-Lose (Mission)", popup), "Lose (Mission)");
 		Obj("Level", popup).AddComponent<TweenScale>();
 		Button("MagicStone (Chest)", popup, "OnMagicStoneNum");
 		Obj("Item Show (Animation)", popup).AddComponent<Animation>();

@@ -72,12 +72,12 @@ public class StageTests
 		Assert.Equal("Trap", Board.Color(0));
 		MyInfo.Instance.GetStageMgr().m_nBallPer[0] = -1;
 
+		MyInfo.Instance.GetStageMgr().m_nMissionCnt1[0] = 50;
 		System.Collections.Generic.List<GameObject> same = new System.Collections.Generic.List<GameObject>();
-		System.Collections.Generic.List<GameObject> others = new System.Collections.Generic.List<GameObject>();
-		for (int i = 1; i < Scenes.Balls; i++) (Board.Color(i) == color ? same : others).Add(Board.Ball(i));
+		for (int i = 1; i < Scenes.Balls; i++) if (Board.Color(i) == color) same.Add(Board.Ball(i));
 		Play.Do("click Ball-0", "wait 0.5");
 		Assert.All(same, b => Assert.True(b == null));
-		Assert.All(others, b => Assert.False(b == null));
+		Assert.Equal((1 + same.Count).ToString(), Board.Now("Main-1"));
 		Assert.NotEqual("Trap", Board.Color(0));
 	}
 
@@ -102,5 +102,55 @@ public class StageTests
 		Assert.NotNull(GameObject.Find("Btn (CloseLife)"));
 		Assert.True(GameTypeNormalNBlock.m_IsEnd);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void EachMissionTypeCountsItsOwnThing()
+	{
+		Board.Open(1);
+		StageMgr table = MyInfo.Instance.GetStageMgr();
+		string color = Board.Condition();
+		int own = 2 + System.Array.IndexOf(Scenes.Colors, color);
+		table.m_nMissionLocation1[0] = own;
+		table.m_nMissionCnt1[0] = 9;
+		table.m_nBuffMission[0] = own == 2 ? 3 : 2;
+		table.m_nBuffMissionCnt[0] = 9;
+		Board.Paint(0, color);
+		Board.Paint(1, color);
+		Play.Do("click Ball-0", "click Ball-1");
+		Assert.Equal("2", Board.Now("Main-1"));
+		Assert.Equal("0", Board.Now("Buff-1"));
+
+		table.m_nBuffMission[0] = 1;
+		Play.Do("wait 0.1");
+		Assert.Equal("2", Board.Now("Buff-1"));
+		table.m_nBuffMission[0] = 8;
+		Play.Do("wait 0.1");
+		Assert.Equal("1", Board.Now("Buff-1"));
+		table.m_nBuffMission[0] = 7;
+		Play.Do("wait 0.1");
+		Assert.Equal("0", Board.Now("Buff-1"));
+
+		Board.Open(6);
+		Play.Do("wait 5.1");
+		Play.Do("click " + GameObject.Find("Sprite (Bubble)").transform.parent.name);
+		Assert.Equal("1", Board.Now("Main-1"));
+	}
+
+	[Fact]
+	public void ComboRunsOutAfterItsTime()
+	{
+		Board.Open(1);
+		Board.Paint(0, Board.Condition());
+		Play.Do("click Ball-0", "wait 1.5");
+		Assert.Equal("1", Play.Label("Label (Combo)"));
+		Board.Paint(1, Board.Condition());
+		Play.Do("click Ball-1", "wait 1.5");
+		Assert.Equal("2", Play.Label("Label (Combo)"));
+		Play.Do("wait 0.6");
+		Assert.Null(GameObject.Find("Label (Combo)"));
+		Board.Paint(2, Board.Condition());
+		Play.Do("click Ball-2");
+		Assert.Equal("1", Play.Label("Label (Combo)"));
 	}
 }
