@@ -21,6 +21,7 @@ public static class Player
 		// the game reads DateTime.Now.ToString() as month/day/year hour:min:sec
 		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.SceneBuilder = Scenes.Build;
+		Engine.Levels = Levels;
 		Scenes.AddResources();
 		Engine.Load(Levels[0]);
 	}

@@ -290,7 +290,7 @@ public static class Scenes
 		item.m_strItemDesc = new[] { "Heals 60% hp", "One more turn", "A direct hit", "Blocks the next attack", "Resets the timers", "Clears all obstacles" };
 		item.m_strItemPrice = new[] { "6", "4", "6", "4", "4", "0.01" };
 		item.m_nItemPriceIos = new[] { 6, 4, 6, 4, 4, 1 };
-		item.m_ItemPopupPref = Prefabs("Item", 6);
+		item.m_ItemPopupPref = Prefabs("Item (Popup)", 6);
 		item.m_ItemFxPref = Prefabs("Fx (Item)", 6);
 
 		MissionMgr mission = Manager<MissionMgr>();

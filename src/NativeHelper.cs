@@ -48,6 +48,11 @@ public class NativeHelper : MonoBehaviour {
 		_GameTypeDrop = GameObject.Find( "GameTypeDrop" );
 	}
 	
+	// 씬이 바뀌면 다시 찾기
+	void OnLevelWasLoaded( int level ) {
+		Start();
+	}
+	
 	// Update is called once per frame
 	void Update () {
 	}

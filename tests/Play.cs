@@ -19,10 +19,15 @@ static class Play
 	// the commands' output, as a user reads it
 	public static string Do(params string[] commands)
 	{
+		return Log(() => { foreach (string c in commands) Player.Command(c); });
+	}
+
+	public static string Log(Action action)
+	{
 		TextWriter before = Console.Out;
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
-		try { foreach (string c in commands) Player.Command(c); }
+		try { action(); }
 		finally { Console.SetOut(before); }
 		return output.ToString();
 	}

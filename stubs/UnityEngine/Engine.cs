@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float FrameStep = 0.02f;
 		public static bool MakingAssets;                 // objects made while set are prefabs/assets, not in the scene
 		public static Action<string> SceneBuilder;       // builds the named scene's objects
+		public static string[] Levels = new string[0];   // the scenes in build order
 		public static string LoadedLevel;
 		public static readonly List<string> Errors = new List<string>();
 
@@ -57,6 +58,7 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.m_Keep) Kill(go);
 			LoadedLevel = name;
 			SceneBuilder(name);
+			foreach (MonoBehaviour b in Behaviours()) Message(b, "OnLevelWasLoaded", Array.IndexOf(Levels, name));
 		}
 
 		public static void Frame()
