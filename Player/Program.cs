@@ -24,6 +24,7 @@ public static class Player
 		Engine.Levels = Levels;
 		Scenes.AddResources();
 		Engine.Load(Levels[0]);
+		Engine.Frame();
 	}
 
 	public static void Command(string line)
@@ -87,6 +88,7 @@ public static class Player
 		if (obj == null)
 		{
 			if (!Engine.GuiClick(name)) Console.WriteLine("click: nothing named " + name);
+			else Engine.Run(0.1f);   // its requests are answered and shown
 			return;
 		}
 		BoxCollider box = obj.GetComponent<BoxCollider>();

@@ -273,7 +273,7 @@ namespace UnityEngine
 			get
 			{
 				if (m_Stopped || m_Done) return false;
-				if (m_WaitWww != null) return m_WaitWww.isDone;
+				if (m_WaitWww != null) m_WaitWww.WaitDone();
 				return Time.frameCount > m_Frame && Time.time >= m_WaitUntil;
 			}
 		}

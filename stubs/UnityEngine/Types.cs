@@ -224,6 +224,13 @@ namespace UnityEngine
 			}
 		}
 
+		// a coroutine that yields this waits in the frame until the request is answered
+		internal void WaitDone()
+		{
+			try { m_Task.Wait(); }
+			catch (AggregateException) { }
+		}
+
 		public bool isDone { get { return m_Task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { return m_Task.IsFaulted ? m_Task.Exception.GetBaseException().Message : null; } }
