@@ -43,7 +43,7 @@ public class EndTests
 	{
 		Board.Open(1);
 		Take(3);
-		string output = Play.Do("key A", "wait 1.2");
+		string output = Play.Do("key A", "wait 3");
 		Assert.NotNull(GameObject.Find("Result-Win"));
 		Assert.Null(GameObject.Find("Result-Lose"));
 		Assert.Equal("54", Play.Label("Label (ExpGet)"));
@@ -53,6 +53,9 @@ public class EndTests
 		Assert.Equal(1, MyInfo.Instance.GetClearStar(0));
 		Assert.Contains("SetLevel", output);
 		Assert.Equal("Next", GameObject.Find("Button (Retry)").GetComponentInChildren<UILabel>().text);
+		Assert.Equal("2", Play.Label("Label (LV)"));
+		Assert.Equal("4", Play.Label("Label (Exp Current)"));
+		Assert.Empty(Engine.Errors);
 
 		int jewels = MyInfo.Instance.GetJewel();
 		int items = 0;

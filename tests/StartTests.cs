@@ -53,8 +53,7 @@ public class StartTests
 		try { Play.Do("load Intro"); }
 		finally { Screen.width = 480; }
 		Assert.Equal(2f, GameObject.Find("Camera").GetComponent<Camera>().orthographicSize);
-		Assert.NotNull(GameObject.Find("Intro").transform.root.gameObject);
-		Assert.Equal(1, GameObject.Find("UI Root (2D)").transform.childCount - 1);
+		Assert.Equal("UI Root (2D)", GameObject.Find("Intro").transform.parent.name);
 
 		Play.Do("click Btn (Start)");
 		Assert.Equal("Map", Engine.LoadedLevel);

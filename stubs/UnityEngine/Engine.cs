@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal static readonly HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 		internal static bool s_MouseUp;
 		internal static string s_GuiClick;
-		public static bool GuiClicked;
+		internal static bool GuiClicked;
 
 		public static GameObject Prefab(string name)
 		{

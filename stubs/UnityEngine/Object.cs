@@ -77,8 +77,6 @@ namespace UnityEngine
 			if (!m_Asset) Engine.s_Objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return m_Active; } }
 		public bool activeInHierarchy { get { return m_Active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value) { m_Active = value; }
