@@ -1,7 +1,6 @@
 // The game's scenes as the Player builds them: the objects, components and inspector values that the scripts
 // look up, blank placeholders for art, and plain placeholder values in the data tables for all 60 stages.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -11,11 +10,8 @@ public static class Scenes
 	public const int Balls = 18;     // 6 columns, 3 rows
 	public static readonly string[] Colors = { "Blue", "Green", "Red", "Purple", "Yellow" };
 
-	static readonly HashSet<GameObject> s_Prefabs = new HashSet<GameObject>();
-
 	public static void Build(string name)
 	{
-		s_Prefabs.Clear();
 		Console.WriteLine("== scene " + name);
 		switch (name)
 		{
@@ -31,9 +27,9 @@ public static class Scenes
 	// ---------- helpers ----------
 	static GameObject Obj(string name, GameObject parent = null)
 	{
-		Engine.MakingAssets = parent != null && s_Prefabs.Contains(parent);
+		Engine.MakingAssets = parent != null && Engine.IsAsset(parent);
 		GameObject go = new GameObject(name);
-		if (Engine.MakingAssets) s_Prefabs.Add(go);
+		Engine.MakingAssets = false;
 		if (parent != null) go.transform.parent = parent.transform;
 		return go;
 	}
@@ -56,7 +52,6 @@ public static class Scenes
 	static GameObject Prefab(string name, params string[] children)
 	{
 		GameObject go = Engine.Prefab(name);
-		s_Prefabs.Add(go);
 		foreach (string child in children) Obj(child, go);
 		return go;
 	}

@@ -29,6 +29,8 @@ namespace UnityEngine
 		internal static string s_GuiClick;
 		internal static bool GuiClicked;
 
+		public static bool IsAsset(GameObject go) { return go.m_Asset; }
+
 		public static GameObject Prefab(string name)
 		{
 			MakingAssets = true;
