@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -79,6 +80,8 @@ public static class Player
 				Console.WriteLine("unknown command: " + verb + " (load, stage, click, press, release, key, wait, show)");
 				break;
 		}
+		// a scene loaded at the end of the command's last frame starts, as it has by the time a user looks
+		if (Engine.LoadedFrame == Time.frameCount) Engine.Frame();
 	}
 
 	// a click reaches an object's button, or else the OnGUI button with that text
@@ -108,5 +111,16 @@ public static class Player
 			if (slider.gameObject.activeInHierarchy) Console.WriteLine(slider.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (UISprite sprite in Object.FindObjectsOfTypeIncludingAssets(typeof(UISprite)))
 			if (sprite.name.StartsWith("Ball-") && sprite.gameObject.activeInHierarchy) Console.WriteLine(sprite.name + ": " + sprite.spriteName);
+		GameObject popups = GameObject.Find("Popup");
+		for (int i = 0; popups != null && i < popups.transform.childCount; i++)
+			if (popups.transform.GetChild(i).gameObject.activeInHierarchy) Console.WriteLine("Popup: " + popups.transform.GetChild(i).name);
+		// an obstacle is named by its ball's index; one that is breaking no longer takes clicks
+		GameTypeNormalNBlock game = (GameTypeNormalNBlock)Object.FindObjectOfType(typeof(GameTypeNormalNBlock));
+		foreach (string kind in new[] { "Bubble", "Bug", "Leaf" })
+		{
+			GameObject[] blocks = game == null ? null : (GameObject[])typeof(GameTypeNormalNBlock).GetField("m_" + kind + "Block", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+			foreach (GameObject block in blocks ?? new GameObject[0])
+				if (block != null && block.GetComponent<BoxCollider>().enabled) Console.WriteLine("Obstacle " + block.name + ": " + kind);
+		}
 	}
 }

@@ -1,22 +1,19 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // job 15: the drag stage (stage 6: bubbles and bugs; stage 9: leaves)
 public class DragTests
 {
-	static int Obstacles()
+	// the obstacles that show lists, as "Obstacle NAME: KIND"
+	static string[] Obstacles()
 	{
-		int n = 0;
-		foreach (BoxCollider box in Object.FindObjectsOfTypeIncludingAssets(typeof(BoxCollider))) if (box.enabled) n++;
-		return n;
+		return Play.Do("show").Split('\n').Where(line => line.StartsWith("Obstacle ")).ToArray();
 	}
 
-	static string Obstacle(string part)
+	static string Obstacle(string kind)
 	{
-		foreach (BoxCollider box in Object.FindObjectsOfTypeIncludingAssets(typeof(BoxCollider)))
-			if (box.enabled && box.gameObject.transform.childCount > 0 == (part != null) && (part == null || box.gameObject.transform.GetChild(0).name == part))
-				return box.name;
-		return null;
+		return Obstacles().Where(line => line.EndsWith(": " + kind)).Select(line => line.Substring(9, line.IndexOf(':') - 9)).First();
 	}
 
 	[Fact]
@@ -48,9 +45,9 @@ public class DragTests
 		Assert.Equal("Staff", Board.Color(4));
 
 		Play.Do("wait 7.2");
-		Assert.Equal(3, Obstacles());
+		Assert.Equal(3, Obstacles().Length);
 		Play.Do("click Ball-4", "wait 0.6");
-		Assert.Equal(0, Obstacles());
+		Assert.Empty(Obstacles());
 		Assert.NotEqual("Staff", Board.Color(4));
 	}
 
@@ -59,22 +56,22 @@ public class DragTests
 	{
 		Board.Open(6);
 		Play.Do("wait 7.2");
-		string bubble = Obstacle("Sprite (Bubble)");
-		string bug = Obstacle("Sprite (Bug-00)");
+		string bubble = Obstacle("Bubble");
+		string bug = Obstacle("Bug");
 		Play.Do("click " + bubble);
-		Assert.Equal(2, Obstacles());
+		Assert.Equal(2, Obstacles().Length);
 		Play.Do("click " + bug);
-		Assert.Equal(2, Obstacles());
+		Assert.Equal(2, Obstacles().Length);
 		Play.Do("click " + bug);
-		Assert.Equal(1, Obstacles());
+		Assert.Single(Obstacles());
 
 		Board.Open(9);
 		Play.Do("wait 6.1");
-		string leaf = Obstacle(null);
+		string leaf = Obstacle("Leaf");
 		Play.Do("click " + leaf, "click " + leaf);
-		Assert.Equal(1, Obstacles());
+		Assert.Single(Obstacles());
 		Play.Do("click " + leaf);
-		Assert.Equal(0, Obstacles());
+		Assert.Empty(Obstacles());
 		Assert.Empty(Engine.Errors);
 	}
 }

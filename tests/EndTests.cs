@@ -69,8 +69,9 @@ public class EndTests
 		Play.Do("click Button (Retry)", "wait 0.1");
 		Assert.Equal("Stage-Basic", Engine.LoadedLevel);
 		Assert.Equal(2, StageMain.m_nSelStage);
-		Play.Do("click Btn (Start)", "key B", "click Btn (CloseLife)", "click Button (Menu)", "wait 0.1");
+		Play.Do("click Btn (Start)", "key B", "click Btn (CloseLife)", "click Button (Menu)");
 		Assert.Equal("Map", Engine.LoadedLevel);
+		Assert.Equal(MyInfo.Instance.GetHeart().ToString(), Play.Label("Label (Heart)"));
 	}
 
 	[Fact]
@@ -119,14 +120,14 @@ public class EndTests
 	{
 		Board.Open(1);
 		Play.Do("wait 2", "key Escape");
-		Assert.NotNull(GameObject.Find("Btn (Resume)"));
+		Assert.Contains("Popup: Popup (Pause)", Play.Do("show"));
 		string time = Play.Label("Label (Time)");
 		Play.Do("wait 5");
 		Assert.Equal(time, Play.Label("Label (Time)"));
 		Assert.False(GameTypeNormalNBlock.m_IsUpdate);
 
 		Play.Do("click Btn (Resume)", "wait 1.1");
-		Assert.Null(GameObject.Find("Btn (Resume)"));
+		Assert.DoesNotContain("Popup:", Play.Do("show"));
 		Assert.True(GameTypeNormalNBlock.m_IsUpdate);
 		Assert.NotEqual(time, Play.Label("Label (Time)"));
 	}

@@ -80,7 +80,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void WithNoneLeftTheBuyPopupAsksTheHostAndCloseResumes()
+	public void WithNoneLeftTheBuyPopupAsksTheHostWhoseRefusalShowsTheFailPopupAndCloseResumes()
 	{
 		Open(1, 3, 0);
 		Play.Do("click Item-3");
@@ -94,6 +94,10 @@ public class ItemTests
 		Assert.Contains("ItemBuyMessageNormal3(ItemBuyMessageNormal3)", output);
 		Assert.Equal(new[] { "ItemBuyMessageNormal3(ItemBuyMessageNormal3)" }, AndroidJavaObject.Calls);
 		Assert.Equal(0, MyInfo.Instance.GetItemCount(3));
+		Assert.NotNull(GameObject.Find("Popup (Fail)"));
+		Assert.True(GameTypeNormalNBlock.m_IsUpdate);
+		Play.Do("click Btn (OK)");
+		Assert.Null(GameObject.Find("Popup (Fail)"));
 
 		Play.Do("click Item-3", "click Btn (CloseBuyItem)");
 		Assert.Null(GameObject.Find("Btn (CloseBuyItem)"));

@@ -95,9 +95,12 @@ public class PurchaseTests
 		Assert.Equal("127", Play.Label("Label (Jewel)"));
 		Play.Do("click Btn (OK)");
 
-		foreach (string fail in new[] { "FailBuyStage", "FailUpgradeReward", "FailBuyCoin", "FailBuyMagicStone" })
+		// the host refuses each request on the next frame
+		foreach (string request in new[] { "StageBuyMessage", "UpgradeRewardMessage", "CoinBuyMessage3", "MagicStoneBuyMessage2" })
 		{
-			Helper().SendMessage(fail, "");
+			typeof(NativeHelper).GetMethod(request).Invoke(NativeHelper.Instance, null);
+			Assert.Null(GameObject.Find("Popup (Fail)"));
+			Play.Do("wait 0.02");
 			Assert.NotNull(GameObject.Find("Popup (Fail)"));
 			Play.Do("click Btn (OK)");
 			Assert.Null(GameObject.Find("Popup (Fail)"));
@@ -115,13 +118,12 @@ public class PurchaseTests
 		Assert.Equal(3, MyInfo.Instance.GetItemCount(2));
 		Assert.Equal("3", Play.Label("Label (Item-2)"));
 		Assert.True(GameTypeNormalNBlock.m_IsUpdate);
-		Play.Do("click Btn (OK)", "click Item-3");
-		game.SendMessage("FailBuyItem", "");
-		Assert.Equal(0, MyInfo.Instance.GetItemCount(3));
-		Assert.NotNull(GameObject.Find("Popup (Fail)"));
 
-		Play.Do("click Btn (OK)", "key B", "click Btn (Life)");
+		// the host pays instead of refusing
+		Play.Do("click Btn (OK)", "key B");
+		GameObject.Find("Btn (Life)").SendMessage("OnClick");
 		Assert.Contains("SaveFirstLifeNormalMessage(SaveFirstLife)", AndroidJavaObject.Calls);
+		AndroidJavaObject.Answers.Clear();
 		game.SendMessage("SetSaveLife", "");
 		Assert.Equal(86f, GameTypeNormalNBlock.m_fCharHp);
 		Assert.False(GameTypeNormalNBlock.m_IsEnd);
@@ -130,8 +132,7 @@ public class PurchaseTests
 
 		Play.Do("key B", "click Btn (Life)");
 		Assert.Contains("SaveLifeNormalMessage(SaveLife)", AndroidJavaObject.Calls);
-		game.SendMessage("SaveLifeFail", "");
-		Assert.NotNull(GameObject.Find("Button (Menu)"));
+		Assert.NotNull(GameObject.Find("Popup (Result)"));
 	}
 
 	[Fact]
@@ -201,6 +202,8 @@ public class PurchaseTests
 		Play.Do("click Btn (BuyMagicStone)-2");
 		Assert.Null(GameObject.Find("Popup (BuyMagicStone)"));
 		Assert.Equal("MagicStoneBuyMessage(MagicStoneBuy)", AndroidJavaObject.Calls.Last());
+		Play.Do("click Btn (OK)");
+		Assert.Null(GameObject.Find("Popup (Fail)"));
 
 		MyInfo.Instance.UpdateJewel(12);
 		buy.Invoke(NativeHelper.Instance, new object[] { 10, 2 });

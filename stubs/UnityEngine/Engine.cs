@@ -20,6 +20,7 @@ namespace UnityEngine
 		public static Action<string> SceneBuilder;       // builds the named scene's objects
 		public static string[] Levels = new string[0];   // the scenes in build order
 		public static string LoadedLevel;
+		public static int LoadedFrame;                   // the frame whose end loaded it
 		public static readonly List<string> Errors = new List<string>();
 
 		// input for the coming frame, set by the host
@@ -49,6 +50,7 @@ namespace UnityEngine
 			s_Objects.Clear();
 			s_Destroys.Clear();
 			s_PendingLevel = null;
+			AndroidJavaObject.Answers.Clear();
 			PlayerPrefs.s_Values.Clear();
 			Time.timeScale = 1f;
 			Errors.Clear();
@@ -59,6 +61,7 @@ namespace UnityEngine
 			foreach (GameObject go in s_Objects.ToArray())
 				if (go.transform.parent == null && !go.m_Keep) Kill(go);
 			LoadedLevel = name;
+			LoadedFrame = Time.frameCount;
 			SceneBuilder(name);
 			foreach (MonoBehaviour b in Behaviours()) Message(b, "OnLevelWasLoaded", Array.IndexOf(Levels, name));
 		}
@@ -68,6 +71,7 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.deltaTime = FrameStep * Time.timeScale;
 			Time.time += Time.deltaTime;
+			AndroidJavaObject.SendAnswers();
 
 			List<MonoBehaviour> live = Behaviours();
 			foreach (MonoBehaviour b in live)
