@@ -821,6 +821,21 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		GameObject.Destroy(m_MonHPUpFx, 1.0f);
 	}
 
+	// 틀린 색: 몬스터 체력 5% 회복, 콤보 끊기
+	void RunePressFail(int nIndex) {
+		m_fMonHp += Mathf.Round(m_fMonMaxHp * 0.05f);
+		if(m_fMonMaxHp < m_fMonHp) {
+			m_fMonHp = m_fMonMaxHp;
+		}
+		SetMonHPUpFx();
+		m_ButtonFail[nIndex] = NGUITools.AddChild(m_ButtonPos[nIndex], m_ButtonFailPref);
+		GameObject.Destroy(m_ButtonFail[nIndex], 1.0f);
+
+		m_IsCorrect = false;
+		m_nComboCount = 0;
+		GameObject.Destroy(m_ComboEff);
+	}
+
 	void RunePress(GameObject _obj) {
 		if(!m_IsUpdate) {
 			return;
@@ -837,17 +852,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 				SuccessSound();
 			}
 			else {
-				m_fMonHp += Mathf.Round(m_fMonMaxHp * 0.05f);
-				if(m_fMonMaxHp < m_fMonHp) {
-					m_fMonHp = m_fMonMaxHp;
-				}
-				SetMonHPUpFx();
-				m_ButtonFail[nIndex] = NGUITools.AddChild(m_ButtonPos[nIndex], m_ButtonFailPref);
-				GameObject.Destroy(m_ButtonFail[nIndex], 1.0f);
-
-				m_IsCorrect = false;
-				m_nComboCount = 0;
-				GameObject.Destroy(m_ComboEff);
+				RunePressFail(nIndex);
 			}
 		}
 	}
@@ -868,17 +873,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 				ShowTutoGood();
 			}
 			else {
-				m_fMonHp += Mathf.Round(m_fMonMaxHp * 0.05f);
-				if(m_fMonMaxHp < m_fMonHp) {
-					m_fMonHp = m_fMonMaxHp;
-				}
-				SetMonHPUpFx();
-				m_ButtonFail[nIndex] = NGUITools.AddChild(m_ButtonPos[nIndex], m_ButtonFailPref);
-				GameObject.Destroy(m_ButtonFail[nIndex], 1.0f);
-
-				m_IsCorrect = false;
-				m_nComboCount = 0;
-				GameObject.Destroy(m_ComboEff);
+				RunePressFail(nIndex);
 				ShowTutoBad();
 			}
 		}
