@@ -41,14 +41,12 @@ public static class Player
 				if (!Levels.Contains(arg)) { Console.WriteLine("load: no scene " + arg); break; }
 				Application.LoadLevel(arg);
 				Engine.Frame();
-				Engine.Frame();
 				break;
 			case "stage":
 				int stage;
 				if (!int.TryParse(arg, out stage) || stage < 1 || stage > 60) { Console.WriteLine("stage: 1 to 60"); break; }
 				StageMain.m_nSelStage = stage;
 				Application.LoadLevel("Stage-Basic");
-				Engine.Frame();
 				Engine.Frame();
 				break;
 			case "click":
