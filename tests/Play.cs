@@ -63,13 +63,6 @@ static class Board
 		return n;
 	}
 
-	// the first ball of that colour, or of another when other is set
-	public static int Find(string color, bool other = false)
-	{
-		for (int i = 0; i < Scenes.Balls; i++) if ((Color(i) == color) != other) return i;
-		return -1;
-	}
-
 	// the mission count shown in Main-1 or Buff-1
 	public static string Now(string group) { return GameObject.Find(group).GetComponentInChildren<UILabel>().text; }
 }
