@@ -154,7 +154,7 @@ public static class Scenes
 	static GameObject LifePopup(string name)
 	{
 		GameObject popup = Prefab(name, "Btn (CloseLife)", "Btn (Life)", "Fail (Hp)", "Fail (Mission)", "Fail (Turn)");
-		Obj("Btn (LifeItem", popup).AddComponent<UIImageButton>();
+		Obj("Btn (LifeItem)", popup).AddComponent<UIImageButton>();
 		Label("Label(Buy)", popup, "0");
 		return popup;
 	}

@@ -305,7 +305,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		}
 		
 		
-		GameObject _LifeItemObj = GameObject.Find("Btn (LifeItem");
+		GameObject _LifeItemObj = GameObject.Find("Btn (LifeItem)");
 		if(null != _LifeItemObj)
 		{
 			int nCnt = MyInfo.Instance.GetLifeItem();

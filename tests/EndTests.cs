@@ -103,12 +103,12 @@ public class EndTests
 		Play.Do("stage 1", "click Btn (Start)", "key D", "key B");
 		Assert.Equal(1, MyInfo.Instance.SaveFirstLife);
 		Assert.Equal("1", Play.Label("Label(Buy)"));
-		Play.Do("click Btn (LifeItem");
+		Play.Do("click Btn (LifeItem)");
 		Assert.Equal(86f, GameTypeNormalNBlock.m_fCharHp);
 		Assert.False(GameTypeNormalNBlock.m_IsEnd);
 		Assert.Equal(0, MyInfo.Instance.GetLifeItem());
 
-		string output = Play.Do("key B", "click Btn (LifeItem");
+		string output = Play.Do("key B", "click Btn (LifeItem)");
 		Assert.Contains("does not respond", output);
 		Play.Do("click Btn (CloseLife)");
 		Assert.NotNull(GameObject.Find("Button (Menu)"));
