@@ -19,8 +19,6 @@ public static class Player
 
 	public static void Start()
 	{
-		// the game reads DateTime.Now.ToString() as month/day/year hour:min:sec
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.SceneBuilder = Scenes.Build;
 		Engine.Levels = Levels;
 		Scenes.AddResources();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class MyInfo : MonoBehaviour
 {
@@ -82,6 +83,8 @@ public class MyInfo : MonoBehaviour
     int m_RanItem = UnityEngine.Random.Range(1,100);
     int m_RanChip = UnityEngine.Random.Range(1,100);
     int m_RanLife = UnityEngine.Random.Range(1,100);
+    // the heart timer reads and saves the time as month/day/year hour:min:sec AM/PM
+    const string m_strTimeFormat = "MM/dd/yyyy hh:mm:ss tt";
 
     public void UpdateJewel(int _nJewel)
     {
@@ -186,18 +189,19 @@ public class MyInfo : MonoBehaviour
         int nTime = 0;
         string[] str;
         string[] strTime;
+        DateTime now = DateTime.Now;
 
-        str = DateTime.Now.ToString().Split(' ');
+        str = now.ToString(m_strTimeFormat, CultureInfo.InvariantCulture).Split(' ');
         strTime = str[1].Split(':');
 
-        int nHour = int.Parse(strTime[0]);
+        int nHour = int.Parse(strTime[0]) % 12;
 
         if (2 < str.Length && str[2].CompareTo("PM") == 0)
         {
             nHour += 12;
         }
 
-        int SaveTime = SaveTimeHour;
+        int SaveTime = SaveTimeHour % 12;
 
         if(SaveTimePM.CompareTo("PM") == 0)
         {
@@ -216,6 +220,11 @@ public class MyInfo : MonoBehaviour
 
         nTime = nNowTime - nTimeSave;
 
+        if (0 < SaveTimeYear)
+        {
+            nTime += (now.Date - new DateTime(SaveTimeYear, SaveTimeMonth, SaveTimeDay)).Days * 24 * 60 * 60;
+        }
+
         return nTime;
     }
 
@@ -224,7 +233,7 @@ public class MyInfo : MonoBehaviour
         string[] str;
         string[] strTime;
 
-        str = DateTime.Now.ToString().Split(' ');
+        str = DateTime.Now.ToString(m_strTimeFormat, CultureInfo.InvariantCulture).Split(' ');
         string[] strYear = str[0].Split('/');
         strTime = str[1].Split(':');
         SaveTimeYear = int.Parse(strYear[2]);

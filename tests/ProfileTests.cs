@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -104,10 +106,29 @@ public class ProfileTests
 	public void HeartTimeCountsFromTheSavedTime()
 	{
 		Play.Start();
-		Info().SaveNowHeartTime();
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Info().SaveNowHeartTime(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 		int seconds = Info().ShowNowHeartTime();
 		Assert.InRange(seconds, 0, 2);
-		Assert.True(Info().SaveTimeYear >= 2026);
+		Assert.Equal(DateTime.Today, new DateTime(Info().SaveTimeYear, Info().SaveTimeMonth, Info().SaveTimeDay));
+
+		// saved at noon yesterday, then at midnight today
+		DateTime yesterday = DateTime.Today.AddDays(-1);
+		Info().SaveTimeYear = yesterday.Year;
+		Info().SaveTimeMonth = yesterday.Month;
+		Info().SaveTimeDay = yesterday.Day;
+		Info().SaveTimeHour = 12;
+		Info().SaveTimeMin = 0;
+		Info().SaveTimeSec = 0;
+		Info().SaveTimePM = "PM";
+		Assert.InRange(Info().ShowNowHeartTime() - (DateTime.Now - yesterday.AddHours(12)).TotalSeconds, -2, 2);
+		Info().SaveTimeYear = DateTime.Today.Year;
+		Info().SaveTimeMonth = DateTime.Today.Month;
+		Info().SaveTimeDay = DateTime.Today.Day;
+		Info().SaveTimePM = "AM";
+		Assert.InRange(Info().ShowNowHeartTime() - (DateTime.Now - DateTime.Today).TotalSeconds, -2, 2);
 
 		Info().InitNowHeartTime();
 		Assert.Equal(0, Info().SaveTimeHour);
