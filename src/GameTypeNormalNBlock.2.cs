@@ -738,6 +738,10 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
                         if (m_fCharHp < m_fCharMaxHp)
                         {
                             m_fCharHp += m_fCharMaxHp * fBuffOpt;
+                            if (m_fCharHp > m_fCharMaxHp)
+                            {
+                                m_fCharHp = m_fCharMaxHp;
+                            }
                         }
                     }
 
