@@ -725,7 +725,7 @@ public class MyInfo : MonoBehaviour
         }
         else if(nLv >= 31 && nLv <= 60)
         {
-            nLv %= 30;
+            nLv -= 30;
             nExp = GetLvMgr().m_nMaxExp31To60[nLv-1];
         }
         else if(nLv >= 61 && nLv <= 90)
