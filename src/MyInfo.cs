@@ -747,7 +747,7 @@ public class MyInfo : MonoBehaviour
         bool isResult = false;
         int nPer = UnityEngine.Random.Range(0, 100);
         int nStagePer = GetStageMgr().m_nBallPer[nStage];
-        if (nPer <= nStagePer)
+        if (nPer < nStagePer)
             isResult = true;
 
         return isResult;
