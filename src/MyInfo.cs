@@ -400,6 +400,7 @@ public class MyInfo : MonoBehaviour
             int nMaxExp = GetCharMaxExp(m_nMaxLv);
             m_nExp = nMaxExp;
             SaveCharExp = nMaxExp;
+            m_IsMax = true;
         }
     }
 
