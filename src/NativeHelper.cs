@@ -84,12 +84,13 @@ public class NativeHelper : MonoBehaviour {
 	{
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		
-		string Year = DateTime.Now.Year.ToString();
-		string Month = DateTime.Now.Month.ToString();
-		string Day = DateTime.Now.Day.ToString();
-		string Hour = DateTime.Now.Hour.ToString();
-		string Minute = DateTime.Now.Minute.ToString();
-		string Second = DateTime.Now.Second.ToString();
+		DateTime Now = DateTime.Now;
+		string Year = Now.Year.ToString();
+		string Month = Now.Month.ToString();
+		string Day = Now.Day.ToString();
+		string Hour = Now.Hour.ToString();
+		string Minute = Now.Minute.ToString();
+		string Second = Now.Second.ToString();
 		string strTime = Year + "/" + Month + "/" + Day + " " + Hour + ":" + Minute + ":" + Second;
 		
 		parameters.Add("Time", strTime); 
