@@ -7,15 +7,15 @@ public class WebServer : MonoBehaviour {
 	private string ShowUrl  = "http://item-server.example/";
 
     private string DelItem1Url  = "http://item-server.example/Check1";
-    private string DelItem1Ur2  = "http://item-server.example/Check2";
-    private string DelItem1Ur3  = "http://item-server.example/Check3";
-    private string DelItem1Ur4  = "http://item-server.example/Check4";
-    private string DelItem1Ur5  = "http://item-server.example/Check5";
-    private string DelItem1Ur6  = "http://item-server.example/Check6";
-    private string DelItem1Ur7  = "http://item-server.example/Check7";
-    private string DelItem1Ur8  = "http://item-server.example/Check8";
-    private string DelItem1Ur9  = "http://item-server.example/Check9";
-    private string DelItem1Url0  = "http://item-server.example/Check10";
+    private string DelItem2Url  = "http://item-server.example/Check2";
+    private string DelItem3Url  = "http://item-server.example/Check3";
+    private string DelItem4Url  = "http://item-server.example/Check4";
+    private string DelItem5Url  = "http://item-server.example/Check5";
+    private string DelItem6Url  = "http://item-server.example/Check6";
+    private string DelItem7Url  = "http://item-server.example/Check7";
+    private string DelItem8Url  = "http://item-server.example/Check8";
+    private string DelItem9Url  = "http://item-server.example/Check9";
+    private string DelItem10Url  = "http://item-server.example/Check10";
 	
 	void Start () {
 		StartCoroutine ("Show");
@@ -34,7 +34,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem2()
     {
 
-        WWW w = new WWW(DelItem1Ur2);
+        WWW w = new WWW(DelItem2Url);
 
         
         yield return w;
@@ -44,7 +44,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem3()
     {
 
-        WWW w = new WWW(DelItem1Ur3);
+        WWW w = new WWW(DelItem3Url);
 
        
         yield return w;
@@ -54,7 +54,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem4()
     {
 
-        WWW w = new WWW(DelItem1Ur4);
+        WWW w = new WWW(DelItem4Url);
 
         
         yield return w;
@@ -64,7 +64,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem5()
     {
 
-        WWW w = new WWW(DelItem1Ur5);
+        WWW w = new WWW(DelItem5Url);
 
        
         yield return w;
@@ -74,7 +74,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem6()
     {
 
-        WWW w = new WWW(DelItem1Ur6);
+        WWW w = new WWW(DelItem6Url);
 
        
         yield return w;
@@ -84,7 +84,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem7()
     {
 
-        WWW w = new WWW(DelItem1Ur7);
+        WWW w = new WWW(DelItem7Url);
 
        
         yield return w;
@@ -94,7 +94,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem8()
     {
 
-        WWW w = new WWW(DelItem1Ur8);
+        WWW w = new WWW(DelItem8Url);
 
        
         yield return w;
@@ -104,7 +104,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem9()
     {
 
-        WWW w = new WWW(DelItem1Ur9);
+        WWW w = new WWW(DelItem9Url);
      
         yield return w;
         StartCoroutine("Show");
@@ -113,7 +113,7 @@ public class WebServer : MonoBehaviour {
     IEnumerator DelItem10()
     {
 
-        WWW w = new WWW(DelItem1Url0);
+        WWW w = new WWW(DelItem10Url);
 
         
         yield return w;
