@@ -323,7 +323,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 					string str = strName[0];
 
 					for(int i=0; i<m_strColor.Length; ++i) {
-						if(0 == str.CompareTo(string.Format(m_strColor[i]))) {
+						if(0 == str.CompareTo(m_strColor[i])) {
 							nCheckColorCnt[i]++;
 						}
 					}

@@ -14,7 +14,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
 			for (int j = 0; j < tLabels.Length; j++)
 			{
-				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				if(tLabels[j].name.CompareTo("Label (Mission)") == 0)
 				{
 					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nMissionCnt1[StageMain.m_nSelStage - 1].ToString();
 					break;
@@ -31,7 +31,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
 			for (int j = 0; j < tLabels.Length; j++)
 			{
-				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				if(tLabels[j].name.CompareTo("Label (Mission)") == 0)
 				{
 					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nMissionCnt2[StageMain.m_nSelStage - 1].ToString();
 					break;
@@ -52,7 +52,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UILabel[] tLabels = objOb.GetComponentsInChildren<UILabel>();				
 			for (int j = 0; j < tLabels.Length; j++)
 			{
-				if(tLabels[j].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				if(tLabels[j].name.CompareTo("Label (Mission)") == 0)
 				{
 					tLabels[j].text = "/" + MyInfo.Instance.GetStageMgr().m_nBuffMissionCnt[StageMain.m_nSelStage - 1].ToString();
 					break;

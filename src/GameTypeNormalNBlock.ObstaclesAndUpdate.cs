@@ -84,7 +84,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 				
 				for(int j = 0; j < childParticle.Length; j++)
 				{
-					if(childParticle[j].name.CompareTo(string.Format("Particel (Sparkle)")) == 0)
+					if(childParticle[j].name.CompareTo("Particel (Sparkle)") == 0)
 					{
 						childParticle[j].renderer.enabled = IsShow;
 						break;
@@ -363,7 +363,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		ParticleSystem[] childParticle = obj.GetComponentsInChildren<ParticleSystem>();
 		for(int i = 0; i < childParticle.Length; i++)
 		{
-			if(childParticle[i].name.CompareTo(string.Format("Particle (Removing)")) == 0)
+			if(childParticle[i].name.CompareTo("Particle (Removing)") == 0)
 			{
 				childParticle[i].Play();
 			}
@@ -436,7 +436,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		UISprite[] sprObj = obj.GetComponentsInChildren<UISprite>();
 		for(int i = 0; i < sprObj.Length; i++)
 		{
-			if(null != sprObj[i] && sprObj[i].name.CompareTo(string.Format("Sprite (Bug-00)")) == 0)
+			if(null != sprObj[i] && sprObj[i].name.CompareTo("Sprite (Bug-00)") == 0)
 			{
 				sprObj[i].enabled = false;
 				break;
@@ -489,7 +489,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UISprite[] sprObj = obj.GetComponentsInChildren<UISprite>();
 			for(int i = 0; i < sprObj.Length; i++)
 			{
-				if(null != sprObj[i] && sprObj[i].name.CompareTo(string.Format("Sprite (Bug-00)")) == 0)
+				if(null != sprObj[i] && sprObj[i].name.CompareTo("Sprite (Bug-00)") == 0)
 				{
 					sprObj[i].enabled = false;
 					break;

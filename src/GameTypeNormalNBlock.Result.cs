@@ -10,7 +10,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		UILabel[] _AllLabel = _MainObj.GetComponentsInChildren<UILabel>();
 		for(int i=0; i<_AllLabel.Length; ++i)
 		{
-			if(_AllLabel[i].name.CompareTo(string.Format("Label (MissionNow)")) == 0)
+			if(_AllLabel[i].name.CompareTo("Label (MissionNow)") == 0)
 			{
 				_AllLabel[i].text = nCnt.ToString();
 				break;
@@ -24,7 +24,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		UILabel[] _AllLabel = _BuffObj.GetComponentsInChildren<UILabel>();
 		for(int i=0; i<_AllLabel.Length; ++i)
 		{
-			if(_AllLabel[i].name.CompareTo(string.Format("Label (MissionNow)")) == 0)
+			if(_AllLabel[i].name.CompareTo("Label (MissionNow)") == 0)
 			{
 				int nCheck = int.Parse(_AllLabel[i].text);
 				if(nCheck != nCnt)
@@ -237,12 +237,12 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			
 			int nMissionType = MyInfo.Instance.GetStageMgr().m_nMissionLocation1[StageMain.m_nSelStage-1];
 			GameObject _MissionLocation = GameObject.Find("Mission Location");
-			GameObject _MissionMarkObj = (GameObject)NGUITools.AddChild(_MissionLocation, MyInfo.Instance.GetMissionMgr().m_MissionMarkPref[nMissionType-1]);
+			GameObject _MissionMarkObj = NGUITools.AddChild(_MissionLocation, MyInfo.Instance.GetMissionMgr().m_MissionMarkPref[nMissionType-1]);
 			
 			UILabel[] _AllLabel = _MissionMarkObj.GetComponentsInChildren<UILabel>();
 			for(int i=0; i<_AllLabel.Length; ++i)
 			{
-				if(_AllLabel[i].name.CompareTo(string.Format("Label (Mission)")) == 0)
+				if(_AllLabel[i].name.CompareTo("Label (Mission)") == 0)
 				{
 					_AllLabel[i].text = "x" + MyInfo.Instance.GetStageMgr().m_nMissionCnt1[StageMain.m_nSelStage-1].ToString();
 					break;
@@ -258,30 +258,30 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, m_SaveLifeIosPref);
+				m_SaveLife = NGUITools.AddChild(_Popup, m_SaveLifeIosPref);
 			}
 			else if(Application.platform == RuntimePlatform.Android)
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_centLifePopupPref);
+				m_SaveLife = NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_centLifePopupPref);
 			}
 			else
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_centLifePopupPref);
+				m_SaveLife = NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_centLifePopupPref);
 			}		
 		}
 		else
 		{
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, m_SaveLifeIosPref);
+				m_SaveLife = NGUITools.AddChild(_Popup, m_SaveLifeIosPref);
 			}
 			else if(Application.platform == RuntimePlatform.Android)
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, m_SaveLifePref);
+				m_SaveLife = NGUITools.AddChild(_Popup, m_SaveLifePref);
 			}
 			else
 			{
-				m_SaveLife = (GameObject)NGUITools.AddChild(_Popup, m_SaveLifePref);				
+				m_SaveLife = NGUITools.AddChild(_Popup, m_SaveLifePref);				
 			}				
 		}
 		
@@ -412,7 +412,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		{
 			MyInfo.Instance.SaveReview = 1;
 			GameObject _Popup = GameObject.Find("Popup");
-			m_ReviewObj = (GameObject)NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_ReviewPref);
+			m_ReviewObj = NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_ReviewPref);
 			
 			GameObject _CloseRatingObj = GameObject.Find("Btn (CloseRating)");
 			UIButtonMessage _CloseRating = _CloseRatingObj.AddComponent<UIButtonMessage>();
@@ -921,20 +921,20 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 					if(nComboMaxNum >= nMaxStar3)
 					{
 						nCheckStar = 3;
-						m_ClearStarObj[0] = (GameObject)NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
-						m_ClearStarObj[1] = (GameObject)NGUITools.AddChild(_StarLocation2, m_ClearStarPref[1]);
-						m_ClearStarObj[2] = (GameObject)NGUITools.AddChild(_StarLocation3, m_ClearStarPref[2]);
+						m_ClearStarObj[0] = NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
+						m_ClearStarObj[1] = NGUITools.AddChild(_StarLocation2, m_ClearStarPref[1]);
+						m_ClearStarObj[2] = NGUITools.AddChild(_StarLocation3, m_ClearStarPref[2]);
 					}
 					else if(nComboMaxNum >= nMaxStar2 && nComboMaxNum <= nMaxStar3-1)
 					{
 						nCheckStar = 2;
-						m_ClearStarObj[0] = (GameObject)NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
-						m_ClearStarObj[1] = (GameObject)NGUITools.AddChild(_StarLocation2, m_ClearStarPref[1]);
+						m_ClearStarObj[0] = NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
+						m_ClearStarObj[1] = NGUITools.AddChild(_StarLocation2, m_ClearStarPref[1]);
 					}
 					else
 					{
 						nCheckStar = 1;
-						m_ClearStarObj[0] = (GameObject)NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
+						m_ClearStarObj[0] = NGUITools.AddChild(_StarLocation1, m_ClearStarPref[0]);
 					}
 					
 					MyInfo.Instance.UpdateClearStar(StageMain.m_nSelStage, nCheckStar, false);
@@ -990,11 +990,11 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		GameObject _Popup = GameObject.Find("Popup");
 		if(MyInfo.Instance.m_IsShare)
 		{
-			m_SharePopup = (GameObject)NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_SharePopupPref);			
+			m_SharePopup = NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_SharePopupPref);			
 		}
 		else
 		{
-			m_SharePopup = (GameObject)NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_NoSharePopupPref);
+			m_SharePopup = NGUITools.AddChild(_Popup, MyInfo.Instance.GetPopupMgr().m_NoSharePopupPref);
 		}
 		
 		GameObject _RewardsObj = GameObject.Find("Button (rewords)");
