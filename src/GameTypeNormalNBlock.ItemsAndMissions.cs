@@ -604,9 +604,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         int nOpt2 = MyInfo.Instance.GetLvMgr().m_nCharAtkOpt2;
         int nOpt3 = MyInfo.Instance.GetLvMgr().m_nCharAtkOpt3;
 
-        float A = (float)nGrade - (float)nOpt1 + (float)nGrade * MyInfo.Instance.GetLv() / nOpt2 + (float)nGrade * MyInfo.Instance.GetLv() / nOpt3;
+        float fAttackScore = nGrade - nOpt1 + (float)nGrade * MyInfo.Instance.GetLv() / nOpt2 + (float)nGrade * MyInfo.Instance.GetLv() / nOpt3;
 
-        m_nAttackScore = Mathf.RoundToInt(A);
+        m_nAttackScore = Mathf.RoundToInt(fAttackScore);
 
         float fAttackOpt = 0.0f;
         if (m_nAttackStar == 1)
