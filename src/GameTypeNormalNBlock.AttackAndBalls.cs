@@ -101,9 +101,6 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 			if(m_IsMonAttack) {
 				m_fCharHp -= m_nMonAttack;				
 			}
-			else {
-				m_fCharHp = m_fCharHp;				
-			}
 		}
 		else {
 			tween.callWhenFinished = "OnMonAttackScoreFin";
@@ -598,12 +595,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 			}
 		}
 		else if(IsDontDel) { // 보조 아이템의 공 안 생성
-			if(m_fBlockTime != 0.0f) {
-				RdMakeBall(nIdx, m_strColor[nIndex]);
-			}
-			else {
-				RdMakeBall(nIdx, m_strColor[nIndex]);
-			}
+			RdMakeBall(nIdx, m_strColor[nIndex]);
 		}
 		else {
 			m_Ball[nIdx] = NGUITools.AddChild(balls, m_ButtonPref[nIndex]);
