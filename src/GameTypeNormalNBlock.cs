@@ -725,8 +725,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
             string[] strArr = m_ButtonPref[i].name.Split('-');
 
             // Colors
-            string strArr1  = strArr[1];
-            m_strColor[i]   = strArr1;
+            m_strColor[i]   = strArr[1];
         }
 
         m_ButtonLocation[StageMain.m_nSelStage - 1].SetActive(true);
@@ -736,9 +735,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         for (int i = 0; i < m_ButtonPosCnt[StageMain.m_nSelStage - 1]; i++)
         {
             string strButtonPosName = string.Format("Child-{0:D2}", i + 1);
-            GameObject ButtonPos    = GameObject.Find(strButtonPosName);
-
-            m_ButtonPos[i]          = ButtonPos;
+            m_ButtonPos[i]          = GameObject.Find(strButtonPosName);
         }
 
         m_BugBlockStartPos          = new GameObject[6];
@@ -746,9 +743,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         for (int i = 0;i < m_BugBlockStartPos.Length; i++)
         {
             string strBugPosName    = string.Format("Bug-{0:N0}", i + 1);
-            GameObject BugPos       = GameObject.Find(strBugPosName);
-
-            m_BugBlockStartPos[i]   = BugPos;
+            m_BugBlockStartPos[i]   = GameObject.Find(strBugPosName);
         }
 
         m_LeafBlockStartPos         = new GameObject[6];
@@ -829,14 +824,13 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 
         for(int i = 0;i < m_ButtonPos.Length; i++)
         {
-            int nPos            = i;
             int nCol            = 0;
 
             GameObject Balls    = GameObject.Find("Balls");
 
             if (i == 5)
             {
-                m_Ball[nPos]    = NGUITools.AddChild(Balls, m_SpicalBallPref[0]);
+                m_Ball[i]       = NGUITools.AddChild(Balls, m_SpicalBallPref[0]);
             }
 
             else
@@ -851,22 +845,22 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
                     nCol = 2;
                 }
 
-                m_Ball[nPos]    = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
+                m_Ball[i]       = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
             }
 
-            m_Ball[nPos].name = "Ball-" + nPos.ToString();
+            m_Ball[i].name = "Ball-" + i.ToString();
 
             if (m_fBlockTime != 0)
             {
                 for (int j = 0;j < 8; j++)
                 {
-                    ShowDirectSpr(m_Ball[nPos], false, j);
+                    ShowDirectSpr(m_Ball[i], false, j);
                 }
             }
 
-            UIButtonMessage BallMsg = m_Ball[nPos].AddComponent<UIButtonMessage>();
+            UIButtonMessage BallMsg = m_Ball[i].AddComponent<UIButtonMessage>();
 
-            BallMsg.target      = base.gameObject;
+            BallMsg.target      = gameObject;
 
             if (i == 5)
             {
@@ -880,11 +874,11 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
                 BallMsg.functionName = "OnPressTuto";
             }
 
-            Transform BallTran = m_Ball[nPos].transform;
+            Transform BallTran = m_Ball[i].transform;
 
-            if (m_ButtonPos[nPos] != null)
+            if (m_ButtonPos[i] != null)
             {
-                BallTran.localPosition = new Vector3(m_ButtonPos[nPos].transform.localPosition.x, m_ButtonPos[nPos].transform.localPosition.y);
+                BallTran.localPosition = new Vector3(m_ButtonPos[i].transform.localPosition.x, m_ButtonPos[i].transform.localPosition.y);
             }
         }
 
@@ -900,7 +894,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 
                 UIButtonMessage BubbleBlockMsg = m_BubbleBlock[i].AddComponent<UIButtonMessage>();
 
-                BubbleBlockMsg.target = base.gameObject;
+                BubbleBlockMsg.target = gameObject;
                 BubbleBlockMsg.functionName = "OnBubbleBlockDestroy";
             }
         }
@@ -928,7 +922,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 
                 UIButtonMessage BubbleBlockMsg = m_BubbleBlock[i].AddComponent<UIButtonMessage>();
 
-                BubbleBlockMsg.target = base.gameObject;
+                BubbleBlockMsg.target = gameObject;
                 BubbleBlockMsg.functionName = "OnBubbleBlockDestroyTuto3";
             }
         }
@@ -947,7 +941,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
         m_nBlockColCnt[i] = 1;
 
         UIButtonMessage BubbleBlockMsg = m_BubbleBlock[i].AddComponent<UIButtonMessage>();
-        BubbleBlockMsg.target = base.gameObject;
+        BubbleBlockMsg.target = gameObject;
         BubbleBlockMsg.functionName = "OnBubbleBlockDestroyTuto";
     }
 
@@ -955,7 +949,6 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
     {
         for (int i = 0; i < m_ButtonPos.Length; i++)
         {
-            int nPos    = i;
             int nCol    = 0;
             if (i == 9 || i == 13 || i == 14 || i == 15)
             {
@@ -978,28 +971,28 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
             }
 
             GameObject Balls = GameObject.Find("Balls");
-            m_Ball[nPos] = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
-            m_Ball[nPos].name = "Ball-" + nPos.ToString();
+            m_Ball[i] = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
+            m_Ball[i].name = "Ball-" + i.ToString();
 
             if (m_fBlockTime != 0)
             {
                 for (int j = 0;j < 8; j++)
                 {
-                    ShowDirectSpr(m_Ball[nPos], false, j);
+                    ShowDirectSpr(m_Ball[i], false, j);
                 }
             }
 
-            UIButtonMessage BallMsg = m_Ball[nPos].AddComponent<UIButtonMessage>();
+            UIButtonMessage BallMsg = m_Ball[i].AddComponent<UIButtonMessage>();
 
-            BallMsg.target = base.gameObject;
+            BallMsg.target = gameObject;
             BallMsg.trigger = UIButtonMessage.Trigger.OnPress;
             BallMsg.functionName = "OnPressTuto";
 
-            Transform BallTran = m_Ball[nPos].transform;
+            Transform BallTran = m_Ball[i].transform;
 
-            if (m_ButtonPos[nPos] != null)
+            if (m_ButtonPos[i] != null)
             {
-                BallTran.localPosition = new Vector3(m_ButtonPos[nPos].transform.localPosition.x, m_ButtonPos[nPos].transform.localPosition.y);
+                BallTran.localPosition = new Vector3(m_ButtonPos[i].transform.localPosition.x, m_ButtonPos[i].transform.localPosition.y);
             }
         }
     }
@@ -1008,7 +1001,6 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
     {
         for (int i = 0; i < m_ButtonPos.Length; i++)
         {
-            int nPos    = i;
             int nCol    = 0;
 
             if (i == 7 || i == 13 || i == 9)
@@ -1032,11 +1024,11 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
             }
 
             GameObject Balls    = GameObject.Find("Balls");
-            m_Ball[nPos]        = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
-            m_Ball[nPos].name   = "Ball-" + nPos.ToString();
+            m_Ball[i]           = NGUITools.AddChild(Balls, m_ButtonPref[nCol]);
+            m_Ball[i].name      = "Ball-" + i.ToString();
 
-            UIButtonMessage msg     = m_Ball[nPos].AddComponent<UIButtonMessage>();
-            msg.target              = base.gameObject;
+            UIButtonMessage msg     = m_Ball[i].AddComponent<UIButtonMessage>();
+            msg.target              = gameObject;
             msg.trigger             = UIButtonMessage.Trigger.OnPress;
 
             if (i == 7)
@@ -1089,11 +1081,11 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
                 msg.functionName    = "RunePressTuto";
             }
 
-            Transform BallTran      = m_Ball[nPos].transform;
+            Transform BallTran      = m_Ball[i].transform;
 
-            if (m_ButtonPos[nPos] != null)
+            if (m_ButtonPos[i] != null)
             {
-                BallTran.localPosition = new Vector3(m_ButtonPos[nPos].transform.localPosition.x, m_ButtonPos[nPos].transform.localPosition.y);
+                BallTran.localPosition = new Vector3(m_ButtonPos[i].transform.localPosition.x, m_ButtonPos[i].transform.localPosition.y);
             }
         }
     }
