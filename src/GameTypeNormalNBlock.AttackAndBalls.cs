@@ -193,8 +193,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 				string strAni = string.Format("Attack-Plus (Use)-{0:N0}", i+1);
 				anim.Play(strAni);
 			}
-			float fDestroyTime = 0.0f;
-			fDestroyTime += (0.5f*i) + 1;
+			float fDestroyTime = (0.5f*i) + 1;
 			GameObject.Destroy(m_AttackPlus[i], fDestroyTime);
 		}
 
@@ -308,9 +307,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 	#region 공격력 게이지
 	// 위에 올려져 있는 색 체크
 	int IsCheckColor() {
-		int num = m_strColor.Length;
-
-		int[] nCheckColorCnt = new int[num];
+		int[] nCheckColorCnt = new int[m_strColor.Length];
 
 		for(int j=0; j<m_Ball.Length; ++j) {
 			if(null != m_Ball[j]) {
@@ -837,9 +834,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			int nRandom = GetCheckColor(strName[0]);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom) {
+			if(m_nColor == nBallColor) {
 				ResetDragObj(nIndex, 0, true);
 				SuccessSound();
 			}
@@ -855,11 +852,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom) {
+			if(m_nColor == nBallColor) {
 				ResetDragObj(nIndex, 0, true);
 				SuccessSound();
 				ShowTutoGood();
@@ -877,11 +872,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom) {
+			if(m_nColor == nBallColor) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj1) {
@@ -905,11 +898,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto1) {
+			if(m_nColor == nBallColor && m_IsNormalTuto1) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 
@@ -934,11 +925,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto2) {
+			if(m_nColor == nBallColor && m_IsNormalTuto2) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 
@@ -970,11 +959,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto3) {
+			if(m_nColor == nBallColor && m_IsNormalTuto3) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj4) {
@@ -998,11 +985,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto4) {
+			if(m_nColor == nBallColor && m_IsNormalTuto4) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj5) {
@@ -1026,11 +1011,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto5) {
+			if(m_nColor == nBallColor && m_IsNormalTuto5) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 
@@ -1061,11 +1044,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			string str = strName[0];
-			int nRandom = -1;
-			nRandom = GetCheckColor(str);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto6) {
+			if(m_nColor == nBallColor && m_IsNormalTuto6) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj7) {
@@ -1089,9 +1070,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			int nRandom = GetCheckColor(strName[0]);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto7) {
+			if(m_nColor == nBallColor && m_IsNormalTuto7) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj8) {
@@ -1116,9 +1097,9 @@ public partial class GameTypeNormalNBlock : MonoBehaviour {
 		UISprite sprite = _obj.GetComponentInChildren<UISprite>();
 		if(null != sprite) {
 			string[] strName = sprite.spriteName.Split('-');
-			int nRandom = GetCheckColor(strName[0]);
+			int nBallColor = GetCheckColor(strName[0]);
 
-			if(m_nColor == nRandom && m_IsNormalTuto8) {
+			if(m_nColor == nBallColor && m_IsNormalTuto8) {
 				ResetDragObj(i, 0, true);
 				SuccessSound();
 				if(null != m_HandObj9) {
