@@ -270,8 +270,8 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		btnMsg.functionName = "OnBugBlockDestroy";
 		
 		Transform BugTrans = m_BugBlock[arrayPos].transform;
-		int strPos = UnityEngine.Random.Range(0, m_BugBlockStartPos.Length);
-		BugTrans.localPosition = m_BugBlockStartPos[strPos].transform.localPosition;
+		int nStartPos = UnityEngine.Random.Range(0, m_BugBlockStartPos.Length);
+		BugTrans.localPosition = m_BugBlockStartPos[nStartPos].transform.localPosition;
 		
 		Vector3 direction = m_ButtonPos[arrayPos].transform.position - BugTrans.position;
 		Quaternion rotate = Quaternion.LookRotation(direction, Vector3.back);
@@ -329,10 +329,10 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		btnMsg.functionName = "OnLeafBlockDestroy";
 		
 		Transform LeafTrans = m_LeafBlock[arrayPos].transform;
-		int strPos = UnityEngine.Random.Range(0, m_LeafBlockStartPos.Length);
-		if(null != m_LeafBlockStartPos[strPos])
+		int nStartPos = UnityEngine.Random.Range(0, m_LeafBlockStartPos.Length);
+		if(null != m_LeafBlockStartPos[nStartPos])
 		{
-			LeafTrans.localPosition = m_LeafBlockStartPos[strPos].transform.localPosition;
+			LeafTrans.localPosition = m_LeafBlockStartPos[nStartPos].transform.localPosition;
 		}
 		
 		m_nBlockCount++;
@@ -1025,9 +1025,8 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UISprite sprObj = m_Ball[i].GetComponent<UISprite>();
 			
 			string[] stringResult = sprObj.spriteName.Split('-');
-			string str1 = stringResult[0];
 			
-			if(str1.CompareTo(color) == 0)
+			if(stringResult[0].CompareTo(color) == 0)
 			{
 				m_listPressSel.Add(i);
 			}
