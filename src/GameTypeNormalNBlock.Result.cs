@@ -536,8 +536,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 			UpdateExpProgress();
 		}
 		
-		int nAdd = m_nAddExp;
-		m_nViewExp = m_nViewExp + nAdd;
+		m_nViewExp = m_nViewExp + m_nAddExp;
 		int nCheckExp = MyInfo.Instance.m_nExp;
 		
         yield return new WaitForSeconds(delayTime);
@@ -557,8 +556,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 	IEnumerator UpdateExpProgress(float delayTime)
     {
 		UpdateExpProgress();
-		int nAdd = m_nAddExp;
-		m_nViewExp = m_nViewExp + nAdd;
+		m_nViewExp = m_nViewExp + m_nAddExp;
 		int nCheckExp = MyInfo.Instance.m_nExp;
 		
 		if(m_IsLvUp)
@@ -623,8 +621,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		
 		GameObject _LvObj = GameObject.Find("Label (LV)");
 		UILabel _LabelLv = _LvObj.GetComponent<UILabel>();
-		string strLv = _LabelLv.text;
-		int nLv = int.Parse(strLv);
+		int nLv = int.Parse(_LabelLv.text);
 		if(nLv != m_nViewLv)
 		{
 			_LabelLv.text = m_nViewLv.ToString();	
@@ -639,8 +636,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 		
 		if(m_IsExpMax == false)
 		{
-			string strExp = _ExpMaxLabel.text;
-			int nExp = int.Parse(strExp);
+			int nExp = int.Parse(_ExpMaxLabel.text);
 			if(nExp != m_nViewMaxExp)
 			{
 				_ExpMaxLabel.text = m_nViewMaxExp.ToString();	
@@ -905,9 +901,7 @@ public partial class GameTypeNormalNBlock : MonoBehaviour
 					}					
 					
 					//콤보 성공의 평균
-					int nComboMaxNum = 0;
-					
-					nComboMaxNum = m_nComboGood / m_nTurnCount;
+					int nComboMaxNum = m_nComboGood / m_nTurnCount;
 					
 					int nCheckStar = 0;
 					
