@@ -165,11 +165,9 @@ public class MyInfo : MonoBehaviour
 
     public void LoadItemCnt()
     {
-        int nCnt = 0;
         for(int i = 1; i <= m_ItemCount.Length; i++)
         {
-            nCnt = GetItemCnt(i-1);
-            m_ItemCount[i-1] = nCnt * m_RanItem;
+            m_ItemCount[i-1] = GetItemCnt(i-1) * m_RanItem;
         }
     }
 
@@ -359,11 +357,9 @@ public class MyInfo : MonoBehaviour
     
     public void LoadClearStar()
     {
-        int nStar = 0;
-        for(int i = 1; i <= 60; i++)
+        for(int i = 1; i <= m_nClearStar.Length; i++)
         {
-            nStar = GetClearStar(i-1);
-            m_nClearStar[i-1] = nStar;
+            m_nClearStar[i-1] = GetClearStar(i-1);
         }
     }
 
@@ -583,66 +579,38 @@ public class MyInfo : MonoBehaviour
 
     public PopupMgr GetPopupMgr()
     {
-        GameObject obj = GameObject.Find("PopupMgr");
-        
-        PopupMgr mgr = obj.GetComponent<PopupMgr>();
-
-        return mgr;
+        return GameObject.Find("PopupMgr").GetComponent<PopupMgr>();
     }
 
     public StageMgr GetStageMgr()
     {
-        GameObject obj = GameObject.Find("StageMgr");
-
-        StageMgr mgr = obj.GetComponent<StageMgr>();
-
-        return mgr;
+        return GameObject.Find("StageMgr").GetComponent<StageMgr>();
     }
 
     public MonsterMgr GetMonMgr()
     {
-        GameObject obj = GameObject.Find("MonsterMgr");
-
-        MonsterMgr mgr = obj.GetComponent<MonsterMgr>();
-
-        return mgr;
+        return GameObject.Find("MonsterMgr").GetComponent<MonsterMgr>();
     }
 
 
     public TypeMgr GetTypeMgr()
     {
-        GameObject obj = GameObject.Find("TypeMgr");
-
-        TypeMgr mgr = obj.GetComponent<TypeMgr>();
-
-        return mgr;
+        return GameObject.Find("TypeMgr").GetComponent<TypeMgr>();
     }
 
     public ItemMgr GetItemMgr()
     {
-        GameObject obj = GameObject.Find("ItemMgr");
-
-        ItemMgr mgr = obj.GetComponent<ItemMgr>();
-
-        return mgr;
+        return GameObject.Find("ItemMgr").GetComponent<ItemMgr>();
     }
 
     public MissionMgr GetMissionMgr()
     {
-        GameObject obj = GameObject.Find("MissionMgr");
-
-        MissionMgr mgr = obj.GetComponent<MissionMgr>();
-
-        return mgr;
+        return GameObject.Find("MissionMgr").GetComponent<MissionMgr>();
     }
 
     public LvMgr GetLvMgr()
     {
-        GameObject obj = GameObject.Find("LvMgr");
-
-        LvMgr mgr = obj.GetComponent<LvMgr>();
-
-        return mgr;
+        return GameObject.Find("LvMgr").GetComponent<LvMgr>();
     }
 
     public int m_nPlayStage = 1;
@@ -658,9 +626,7 @@ public class MyInfo : MonoBehaviour
                 float nWidth = 480f / Screen.width;
                 float nHeight = 800f / Screen.height;
 
-                float result = nWidth > nHeight ? nWidth : nHeight;
-
-                attach.orthographicSize = result;
+                attach.orthographicSize = nWidth > nHeight ? nWidth : nHeight;
             }
         }
     }
@@ -672,8 +638,7 @@ public class MyInfo : MonoBehaviour
         {
             if (bgAudio[i].name.CompareTo("BGM") == 0)
             {
-                bool isBGM = IsBGSound == 1 ? true : false;
-                bgAudio[i].mute = isBGM;
+                bgAudio[i].mute = IsBGSound == 1;
             }
         }
 
@@ -683,8 +648,7 @@ public class MyInfo : MonoBehaviour
         {
             if (audio[i].name.CompareTo("BGM") != 0)
             {
-                bool isEff = IsEffSound == 1 ? true : false;
-                audio[i].mute = isEff;
+                audio[i].mute = IsEffSound == 1;
             }
         }
 
