@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// job 15: the drag stage (stage 6: bubbles and bugs; stage 9: leaves)
+// the drag stage (stage 6: bubbles and bugs; stage 9: leaves)
 public class DragTests
 {
 	// the obstacles that show lists, as "Obstacle NAME: KIND"

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// jobs 17, 19-21, 23: missions, the end of a stage, the saved life, pause and the debug keys
+// missions, the end of a stage, the saved life, pause and the debug keys
 public class EndTests
 {
 	static void Take(int count)

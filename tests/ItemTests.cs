@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// job 18: items 1-6 in play, and the buy popup when none is left
+// items 1-6 in play, and the buy popup when none is left
 public class ItemTests
 {
 	static void Open(int stage, int item, int count)

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// jobs 6-12: the profile, through MyInfo on the stand-in PlayerPrefs and the stage's data tables
+// the profile, through MyInfo on the stand-in PlayerPrefs and the stage's data tables
 public class ProfileTests
 {
 	static MyInfo Info() { return MyInfo.Instance; }

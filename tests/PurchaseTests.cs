@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// jobs 24-29: purchase requests, billing, the host's results, share, analytics and popups
+// purchase requests, billing, the host's results, share, analytics and popups
 public class PurchaseTests
 {
 	static GameObject Helper() { return NativeHelper.Instance.gameObject; }

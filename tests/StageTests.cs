@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// jobs 13-14, 16-17, 19-21, 23: a stage played through the Player's Stage-Basic scene
+// a stage played through the Player's Stage-Basic scene
 public class StageTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// jobs 1-5: start and loading, through the Player's scenes and commands
+// start and loading, through the Player's scenes and commands
 public class StartTests
 {
 	[Fact]

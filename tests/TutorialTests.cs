@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// job 22: the drag tutorial (stage 3) and the normal tutorial (stage 12), step by step into play
+// the drag tutorial (stage 3) and the normal tutorial (stage 12), step by step into play
 public class TutorialTests
 {
 	static void Drag(params int[] balls)

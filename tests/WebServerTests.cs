@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// jobs 30-31: the item-code screen against the item-server replacement on a free loopback port
+// the item-code screen against the item-server replacement on a free loopback port
 public class WebServerTests
 {
 	[Fact]
