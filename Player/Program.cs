@@ -66,7 +66,7 @@ public static class Player
 				break;
 			case "wait":
 				float seconds;
-				if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) { Console.WriteLine("wait: seconds"); break; }
+				if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { Console.WriteLine("wait: seconds"); break; }
 				Engine.Run(seconds);
 				break;
 			case "show":
