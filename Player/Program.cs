@@ -42,7 +42,7 @@ public static class Player
 				break;
 			case "stage":
 				int stage;
-				if (!int.TryParse(arg, out stage) || stage < 1 || stage > 60) { Console.WriteLine("stage: 1 to 60"); break; }
+				if (!int.TryParse(arg, out stage) || stage < 1 || stage > Scenes.Stages) { Console.WriteLine("stage: 1 to " + Scenes.Stages); break; }
 				StageMain.m_nSelStage = stage;
 				Application.LoadLevel("Stage-Basic");
 				Engine.Frame();
